@@ -1,0 +1,9 @@
+using UnityEngine;
+using TMPro;
+
+/// <summary>
+/// Declares no members, so as a component it adds no behaviour.
+/// </summary>
+public class CamMarketingCheat : MonoBehaviour
+{
+}

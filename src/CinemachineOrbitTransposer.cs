@@ -1,0 +1,9 @@
+using UnityEngine;
+using Cinemachine.Utility;
+
+/// <summary>
+/// Declares no members. Nothing in this class affects the camera.
+/// </summary>
+class CinemachineOrbitTransposer
+{
+}

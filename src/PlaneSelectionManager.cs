@@ -1,0 +1,67 @@
+using System.Collections.Generic;
+using UISliderSelector;
+using UnityEngine;
+
+public class PlaneSelectionManager : MonoBehaviour
+{
+    /// <summary>
+    /// planeNames, planeValues and planeModels are indexed together and must line up.
+    /// </summary>
+    public List<Item> planeNames;
+    public List<Vector4> planeValues;
+    public List<GameObject> planeModels;
+    private int selectedIndex = 0;
+    public static PlaneSelectionManager Instance { get; private set; }
+    void Awake()
+    {
+        Instance = this;
+    }
+    void Start()
+    {
+    }
+
+    public void NextPlane()
+    {
+        // Wraps around both ways; an empty planeModels list leaves the index out of range.
+        selectedIndex++;
+        if (selectedIndex > planeModels.Count - 1)
+        {
+            selectedIndex = 0;
+        }
+
+        SetPlaneModel();
+        SetPlaneBaseAttributes();
+    }
+
+    public void PreviousPlane()
+    {
+        selectedIndex--;
+        if (selectedIndex < 0)
+        {
+            selectedIndex = planeModels.Count - 1;
+        }
+        SetPlaneModel();
+        SetPlaneBaseAttributes();
+    }
+
+    public void SetPlaneBaseAttributes()
+    {
+        var newIndex = selectedIndex;
+        // Adds the selected plane's base speed, distance and weight from x, y and z; w is not
+        // used.
+        UpgradeManager.Instance.AddBaseValue(UpgradeManager.SpecType.Speed, planeValues[newIndex].x);
+        UpgradeManager.Instance.AddBaseValue(UpgradeManager.SpecType.Distance, planeValues[newIndex].y);
+        UpgradeManager.Instance.AddBaseValue(UpgradeManager.SpecType.Weight, planeValues[newIndex].z);
+    }
+
+    public void SetPlaneModel()
+    {
+        var newIndex = selectedIndex;
+        foreach (var plane in planeModels)
+        {
+            plane.SetActive(false);
+        }
+        planeModels[newIndex].SetActive(true);
+        PlaneVisualTemplates.Instance.SetNewPlane(newIndex);
+    }
+}
