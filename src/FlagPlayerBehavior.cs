@@ -108,9 +108,9 @@ public class FlagPlayerBehavior : MonoBehaviour
 
                 if(timeOnFlag>1)
                 {
-                    // Becomes a ball only from the Normal state, and the check repeats every step
+                    // Becomes a ball only from the plane form, and the check repeats every step
                     // while timeOnFlag stays above 1.
-                    if (playerState.currentState == PlayerState.playerState.Normal)
+                    if (playerState.currentState == PlayerState.playerTransformationState.Plane)
                     {
                         PlayerManager.Instance.TransformToBall();
                     }

@@ -3,7 +3,7 @@ using Cinemachine;
 
 /// <summary>
 /// Sets field of view from rigidbody speed. On a FreeLook camera it also rolls the view (Dutch)
-/// from horizontal input while snowboarding.
+/// from horizontal input in plane form.
 /// </summary>
 public class FovSpeedCam : MonoBehaviour
 {
@@ -46,7 +46,7 @@ public class FovSpeedCam : MonoBehaviour
     {
       float speedLimitMax = 100f;
       float speedLimitMin = 40f;
-      if (PlayerState.Instance.currentState == PlayerState.playerState.SnowBoarding)
+      if (PlayerState.Instance.currentState == PlayerState.playerTransformationState.Plane)
       {
         lerpSmoothPlane += Time.deltaTime / 3f;
         lerpSmoothPlane = Mathf.Clamp01(lerpSmoothPlane);
@@ -58,7 +58,7 @@ public class FovSpeedCam : MonoBehaviour
       }
       else
       {
-        // Falls back in 0.5 s, so re-entering snowboarding restarts the blend from near zero.
+        // Falls back in 0.5 s, so re-entering the plane form restarts the blend from near zero.
         lerpSmoothPlane -= Time.deltaTime / 0.5f;
         lerpSmoothPlane = Mathf.Clamp01(lerpSmoothPlane);
         vcam.m_Lens.FieldOfView = Mathf.Lerp(vcam.m_Lens.FieldOfView, Mathf.Lerp(fovStart, 110f, Mathf.Clamp01((pM.rb.velocity.magnitude - speedLimitMin) / (speedLimitMax - speedLimitMin))), Time.deltaTime);
@@ -70,7 +70,7 @@ public class FovSpeedCam : MonoBehaviour
       // A 4-degree dead zone. For example, 10 becomes 6 and -3 becomes 0.
       float dutchSelector = dutchInput - Mathf.Min(4f, dutchInput * Mathf.Sign(dutchInput)) * Mathf.Sign(dutchInput);
 
-      if (PlayerState.Instance.currentState != PlayerState.playerState.SnowBoarding)
+      if (PlayerState.Instance.currentState != PlayerState.playerTransformationState.Plane)
       {
         dutchInputModified = Mathf.Lerp(dutchInputModified, 0f, Time.deltaTime / 0.5f);
         vcam.m_Lens.Dutch = dutchInputModified;

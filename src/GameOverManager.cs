@@ -42,6 +42,6 @@ public class GameOverManager : MonoBehaviour
         // applied to the camera.
         var playerRot = Vector3.SignedAngle(Vector3.forward, CheckpointManager.Instance.GetLastCheckpoint().forward, Vector3.up);
         CameraManager.Instance.ForceCamRotation(0, playerRot);
-        OutOfBoundManager.Instance.ClearAllWinds();        
+        OutOfBoundPlayer.Instance.ClearAllWinds();        
     }
 }

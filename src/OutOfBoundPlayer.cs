@@ -32,4 +32,12 @@ public class OutOfBoundPlayer : MonoBehaviour
 
         PlayerManager.Instance.TransformToBall();
     }
+
+    /// <summary>
+    /// Stops the global wind; a biome's wind comes back through GameModifier.
+    /// </summary>
+    public void ClearAllWinds()
+    {
+        GlobalWindManager.Instance.globalWindDir = Vector3.zero;
+    }
 }

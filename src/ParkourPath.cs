@@ -39,12 +39,12 @@ public class ParkourPath : MonoBehaviour
     {
         float t = 0;
         float ht = 0;
-        Vector3 point = spline.FindNearestPointTo(playerRb.position, ref t);
+        Vector3 point = spline.FindNearestPointTo(playerRb.position, out t);
         Vector3 tanPos = spline.GetTangent(t).normalized;
         float speed = playerRb.velocity.magnitude;
 
         // Looks 7 units ahead along the velocity to find where the path is heading.
-        Vector3 headPosition = spline.FindNearestPointTo(playerRb.position + playerRb.velocity.normalized * 7f,  ref ht) - playerRb.position;
+        Vector3 headPosition = spline.FindNearestPointTo(playerRb.position + playerRb.velocity.normalized * 7f, out ht) - playerRb.position;
         Vector3 predictDir = headPosition.normalized;
 
         // Flips the tangent so the path can be flown in either direction.

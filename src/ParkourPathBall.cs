@@ -38,11 +38,11 @@ public class ParkourPathBall : MonoBehaviour
     {
         float t = 0;
         float ht = 0;
-        Vector3 point = spline.FindNearestPointTo(playerRb.position, ref t);
+        Vector3 point = spline.FindNearestPointTo(playerRb.position, out t);
         Vector3 tanPos = spline.GetTangent(t).normalized;
         float speed = playerRb.velocity.magnitude;
 
-        Vector3 headPosition = spline.FindNearestPointTo(playerRb.position + playerRb.velocity.normalized * 7f,  ref ht) - playerRb.position;
+        Vector3 headPosition = spline.FindNearestPointTo(playerRb.position + playerRb.velocity.normalized * 7f, out ht) - playerRb.position;
         Vector3 predictDir = headPosition.normalized;
 
         if (Vector3.Angle(playerRb.velocity.normalized, tanPos) > 90)

@@ -331,7 +331,7 @@ public class PlayerMovementBall : MonoBehaviour
             rb.angularDrag = 7;
             rb.maxAngularVelocity = 100;
         }
-        else if (PlayerState.Instance.currentEnvironmentState == PlayerState.playerEnvironmentState.Land)
+        else if (PlayerState.Instance.currentEnvironmentState == PlayerState.playerEnvironmentState.Regular)
         {
             rb.angularDrag = 7;
             rb.maxAngularVelocity = 100;

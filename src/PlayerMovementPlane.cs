@@ -490,7 +490,7 @@ public class PlayerMovementPlane : MonoBehaviour
         miniBoost.UseBoost();
 	}
 
-	void ApplyLaunchForce(float x) {
+	public void ApplyLaunchForce(float x) {
         // The first impulse fades out by x = 0.5 and the second by x = 1. At x = 0.25 they are
         // scaled by 0.5 and 0.75.
         rb.AddForce((Vector3.up * 0.5f + rb.transform.forward) * 0.25f * Mathf.Clamp01(1f - x * 2), ForceMode.VelocityChange);

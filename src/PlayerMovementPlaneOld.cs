@@ -307,7 +307,7 @@ public class PlayerMovementPlaneOld : MonoBehaviour
                 if (Vector3.Distance(item.transform.position, rb.position) < 200)
                 {
                     var trackT = -1f;
-                    var targetRedPoint = item.FindNearestPointTo(rb.position, ref trackT, 100f);
+                    var targetRedPoint = item.FindNearestPointTo(rb.position, out trackT, 100f);
 
                     if (Vector3.Distance(rb.position, targetRedPoint) < closestRed)
                     {

@@ -11,10 +11,14 @@ public class SaveManager : MonoBehaviour
 
     public void SaveInt(string intName, int theInt)
     {
+        PlayerPrefs.SetInt(intName, theInt);
+        PlayerPrefs.Save();
     }
 
     public void SaveString(string stringName, string theString)
     {
+        PlayerPrefs.SetString(stringName, theString);
+        PlayerPrefs.Save();
     }
 
     /// <summary>

@@ -26,11 +26,11 @@ public class UpgradeValueBall : MonoBehaviour
       }
       if (planeDistanceUpgrade != 0)
       {
-         upgradeM.AddAdditiveValue(UpgradeManager.SpecType.Speed, planeDistanceUpgrade);
+         upgradeM.AddAdditiveValue(UpgradeManager.SpecType.Distance, planeDistanceUpgrade);
       }
       if (planeWeightUpgrade != 0)
       {
-         upgradeM.AddAdditiveValue(UpgradeManager.SpecType.Speed, planeWeightUpgrade);
+         upgradeM.AddAdditiveValue(UpgradeManager.SpecType.Weight, planeWeightUpgrade);
       }
       if (boostStepUpgrade != 0)
       {

@@ -66,7 +66,7 @@ public class WaterPlayerBehavior : MonoBehaviour
                 // Rises 2 per second submerged and falls 1 per second out, within 0 to 10; 0.5
                 // seconds under reaches 1.
                 timeInWater = Mathf.Clamp(timeInWater + Time.deltaTime / 0.5f, 0, 10);
-                if (timeInWater > 1 && playerState.currentState == PlayerState.playerStates.Normal)
+                if (timeInWater > 1 && playerState.currentState == PlayerState.playerTransformationState.Plane)
                 {
                     PlayerManager.Instance.TransformToBall();
                 }

@@ -1,0 +1,7 @@
+/// <summary>
+/// How ShowIfAttribute combines its conditions.
+/// </summary>
+public enum ConditionOperator
+{
+    AND
+}
