@@ -33,8 +33,6 @@ public class MessageSystem : MonoBehaviour
     }
 
     public int numberToBatch = 20;
-    [Tooltip("Seconds between reloads of the player's own name and upvotes.")]
-    public float ownRefreshDelay = 60f;
 
     /// <summary>
     /// myOwnMessage is null until the player has one (written now or saved before); myOwnMessage2
@@ -74,11 +72,6 @@ public class MessageSystem : MonoBehaviour
     {
         yield return new WaitUntil(() => AuthenticationService.Instance.IsSignedIn);
         LoadMessages();
-        while (true)
-        {
-            yield return new WaitForSecondsRealtime(ownRefreshDelay);
-            RefreshOwnEntry();
-        }
     }
 
     IEnumerator SaveWhenSignedIn(string message)
@@ -125,18 +118,6 @@ public class MessageSystem : MonoBehaviour
         catch (Exception e)
         {
             Debug.LogWarning("Message not saved: " + e.Message);
-        }
-    }
-
-    async void RefreshOwnEntry()
-    {
-        try
-        {
-            await LoadOwnEntry();
-        }
-        catch (Exception e)
-        {
-            Debug.LogWarning("Own message not refreshed: " + e.Message);
         }
     }
 

@@ -266,6 +266,7 @@ namespace DG.Tweening
                 var t = it.tween;
                 float local = now - it.start;
                 if (t.loops < 0) local = Math.Min(local, t.delay + t.duration);
+                else if (progress >= 1f) local = Math.Max(local, t.FullDuration); // the sequence's end completes its tweens despite float rounding
                 if (t.GotoElapsed(local)) { done[i] = true; t.isComplete = true; t.onComplete?.Invoke(); }
             }
         }

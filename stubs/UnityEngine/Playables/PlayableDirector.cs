@@ -1,6 +1,7 @@
 // Stand-in for UnityEngine.Playables' PlayableDirector (Unity is not here): no timeline is evaluated; once
 // played, time advances with scaled time in its own Update until it reaches duration (settable, default 1),
-// then the director stops (time back to 0) and raises `stopped`, as Unity does for a timeline that holds no wrap.
+// then the director stops (time back to 0) and raises `stopped`, as Unity does for a timeline that holds no wrap;
+// Play() raises `played`.
 using System;
 
 namespace UnityEngine.Playables
@@ -11,9 +12,13 @@ namespace UnityEngine.Playables
     {
         public double time, duration = 1.0;
         public PlayState state { get; private set; } = PlayState.Paused;
-        public event Action<PlayableDirector> stopped;
+        public event Action<PlayableDirector> played, stopped;
 
-        public void Play() => state = PlayState.Playing;
+        public void Play()
+        {
+            state = PlayState.Playing;
+            played?.Invoke(this);
+        }
         public void Pause() => state = PlayState.Paused;
         public void Stop()
         {
