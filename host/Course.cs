@@ -27,6 +27,9 @@ public static class Course
         Add<ForceCameraAngle>(Zone("RaceCamera", root, new Vector3(200f, 10f, 300f), new Vector3(40f, 20f, 380f))).xAngle = 180f;
         Object("RaceStart", root, new Vector3(200f, 2f, 480f)).transform.forward = Vector3.back;
 
+        // Flight unlocks as the launched ball flies over z 20..30; it lands in the transform tutorial.
+        Add<TriggerAllowFlight>(Zone("AllowFlight", root, new Vector3(0f, 50f, 25f), new Vector3(60f, 100f, 10f)));
+        Tuto("TutoFly", root, 30f, "Use Shift Key to Transform", "Press <sprite name=LeftButtonPress> to Transform");
         Checkpoint("Checkpoint01", root, 100f);
         Tuto("TutoJump", root, 150f, "Press Space to Jump", "Press <sprite name=BottomButtonPress> to Jump");
         Add<LocationTrigger>(Zone("LocationValley", root, new Vector3(0f, 20f, 205f), new Vector3(60f, 40f, 10f))).locationName = "Paper Valley";
@@ -74,8 +77,6 @@ public static class Course
         var ballPath = Add<ParkourPathBall>(Zone("ParkourPathBall", root, new Vector3(0f, 10f, 1050f), new Vector3(60f, 20f, 100f)));
         ballPath.spline = Spline("ParkourPathBallSpline", root, new Vector3(0f, 1f, 1000f), new Vector3(10f, 1f, 1035f), new Vector3(-10f, 1f, 1070f), new Vector3(0f, 1f, 1100f));
 
-        Add<TriggerAllowFlight>(Zone("AllowFlight", root, new Vector3(0f, 50f, 1305f), new Vector3(60f, 100f, 10f)));
-        Tuto("TutoFly", root, 1310f, "Use Shift Key to Transform", "Press <sprite name=LeftButtonPress> to Transform");
         Add<TriggerShadowDistance>(Zone("ShadowDistanceZone", root, new Vector3(0f, 50f, 1355f), new Vector3(60f, 100f, 10f))).shadowDistance = 1000f;
         var sunRot = Add<TriggerSunRot>(Zone("SunRotZone", root, new Vector3(0f, 50f, 1375f), new Vector3(60f, 100f, 10f)));
         sunRot.dirLight = sun;
@@ -154,6 +155,8 @@ public static class Course
         biome.globalWindStrength = 2f;
 
         Box("Cloud", root, new Vector3(0f, 60f, 2750f), new Vector3(40f, 20f, 40f), true, 15);
+        var cloudPs = Add<ParticleSystem>(Zone("CloudParticles", root, new Vector3(0f, 60f, 2725f), new Vector3(20f, 20f, 10f)));
+        Add<CloudParticleFollow>(cloudPs.gameObject).ps = cloudPs; // the puff clings to the player who enters it
 
         var smoke = Add<SmokeController>(Particles("Smoke", root).gameObject);
         smoke.transform.position = new Vector3(0f, 0f, 2850f);

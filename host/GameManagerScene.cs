@@ -70,7 +70,12 @@ public static class GameManagerScene
         race.playerBall = rig.ballMovement;
 
         var wind = Add<GlobalWindManager>(Object("GlobalWind", root.transform));
-        wind.psWind = Particles("WindParticles", wind.transform).gameObject;
+        var windPs = Particles("WindParticles", wind.transform);
+        var windMain = windPs.main;
+        windMain.simulationSpace = ParticleSystemSimulationSpace.Custom; // in the scene root's space (PSSetCustomSpace)
+        Add<PSSetCustomSpace>(windPs.gameObject).gM = gameManager;
+        wind.psWind = windPs.gameObject;
+        Add<GameModifier>(root);
 
         BuildSound(root.transform);
 

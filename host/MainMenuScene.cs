@@ -15,6 +15,7 @@
 //                            IntroBall, VcamIntro01/02, WritingAmbience
 // launch, scene start        LaunchPoint, SceneStart, SpawnStart (VcamSpawn)  (0,10,0) fwd +Z; (0,2,20)
 // start field                GroundStart                                      x -30..230, z -100..700
+// flight unlock (4)          AllowFlight, TutoFly (the ball lands in it)      z 20..30, z 30..40
 // race lane (13)             RaceZone (pushes -Z), RaceStart, RaceCamera      x 180..220, z 480 -> 120, start
 //                            (ball camera held toward -Z, z 110..490)         (200,2,480) facing -Z
 // checkpoint 1 (9)           Checkpoint01, Checkpoint01Spot                   z 100..140; spot (0,2,120)
@@ -36,7 +37,6 @@
 // ball path (12)             ParkourPathBall, ParkourPathBallSpline           z 1000..1100 (ground 1000..1200)
 // hole / out of bound (9)    Hole (no ground), OutOfBound (y -70..-50 under   z 1200..1250; respawn (0,3,20)
 //                            the whole course), OutOfBoundRespawn
-// flight unlock (4)          AllowFlight, TutoFly                             z 1300..1310, z 1310..1320
 // shadows, sun (21)          ShadowDistanceZone (1000), SunRotZone (30,60,0)  z 1350..1360, z 1370..1380
 // hide a sign (24)           SignZone (DestroySelectedGO) -> Sign             z 1390..1400; Sign at (0,5,1420)
 // grass, props (24, 12)      Grass (GrassCopy, GrassCullingMesh),             (0,0,1450); (20,10,1450);
@@ -51,6 +51,7 @@
 //                            FlyingPathEnd, FlyingPath, BoidManager
 // biome (12)                 Biome, BiomeBounds (fog 150, focal 8, wind +X 2) z 2600..2700
 // cloud (24)                 Cloud (layer 15)                                 (0,60,2750), 40x20x40
+// cloud puff (24)            CloudParticles (CloudParticleFollow)             (0,60,2725), 20x20x10
 // smoke (12)                 Smoke, SmokeAirPusher (up)                       z 2835..2865, y 0..80
 // gate challenge (13)        ChallengeParkour, Gate01..Gate04 (30x30 at y 60) gates at z 2900, 2950, 3000, 3050;
 //                            NoteReward (hidden until Gate03)                 reward at (0,60,3060)
@@ -64,7 +65,7 @@
 // world switch (14)          PreloadWorld02, WhiteScreen, WhiteScreenHold,    z 3700..3710, z 3800..3810;
 //                            SwitchWorld, SceneEnd                            hold (0,60,3820); end (0,0,3900)
 // Persistent (outside SceneRoot, kept after the world switch): SceneData, Sun, the title set, IntroBall (the intro
-// parents the player to it), CourseManagers (GameModifier, MessageInstantiator), EndDemoCanvas.
+// parents the player to it), CourseManagers (MessageInstantiator), EndDemoCanvas.
 using System.Collections.Generic;
 using Cinemachine;
 using Microsoft.MixedReality.Toolkit.Experimental.UI;
@@ -131,7 +132,6 @@ public static class MainMenuScene
         BuildTitle(launch.transform);
 
         var managers = Object("CourseManagers");
-        Add<GameModifier>(managers);
         Add<MessageInstantiator>(managers);
 
         data.noteRewardsInScene = Course.Build(root.transform, sun);

@@ -54,8 +54,10 @@ public class PlayerRig
         var deform = Add<MeshesDeformation>(player);
         var miniBoost = Add<MiniBoostManager>(player);
         var effects = Add<ParticleEffectManager>(player);
-        Add<WaterPlayerBehavior>(player);
+        // The flag check runs first each step: it resets the surroundings to Regular off a flag, so the water
+        // check after it can set Water.
         Add<FlagPlayerBehavior>(player).yOffset = 0.5f; // the ball rests on the cloth (radius 0.5)
+        Add<WaterPlayerBehavior>(player);
         var templates = Add<PlaneVisualTemplates>(player);
         var painter = Add<MeshPainter>(player);
 
@@ -143,8 +145,11 @@ public class PlayerRig
         var diveLift = Add<DivingTransform>(Object("DiveLift", player.transform));
         diveLift.player = player.transform;
         diveLift.angleDive = -20f;
-        var mainInter = Add<BF_InteractiveEffects>(Object("InteractiveEffects", player.transform));
-        var addInter = Add<BF_InteractiveEffectsAdditional>(Object("InteractiveEffectsAdditional", player.transform));
+        // The interactive effects' top-down capture follows the player's moves but not its roll.
+        var capture = Object("InteractiveCapture", null, player.transform.position);
+        Add<SpecialCameraFollowPan>(capture).trToFollow = player.transform;
+        var mainInter = Add<BF_InteractiveEffects>(Object("InteractiveEffects", capture.transform));
+        var addInter = Add<BF_InteractiveEffectsAdditional>(Object("InteractiveEffectsAdditional", capture.transform));
 
         // The ink painter's copy of the ball: a mesh collider on layer 10 that follows the ball (GameHost.Boot makes the
         // player's layer 8 ignore layer 10).
@@ -253,6 +258,7 @@ public class PlayerRig
         var cloudRender = Add<CloudRender>(cloudCam.gameObject);
         cloudRender.cam = cloudCam;
         cloudRender.cloudPost = cloud.mat;
+        Add<RemoveAllPostProcess>(cloudCam.gameObject).theCam = cloudCam.gameObject; // the cloud texture has no post effects
 
         // The cloud detector on the player: a trigger on the player's layer that hands clouds (layer 15) to CloudPost.
         var detector = Object("CloudDetector", player.transform);

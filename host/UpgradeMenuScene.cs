@@ -31,14 +31,14 @@ public static class UpgradeMenuScene
         UpgradeButton("BoostUpgrade", screen, "Boost +", b => b.boostStepUpgrade = 1);
         upgrade.firstSelectable = speed.gameObject;
 
-        var selection = Add<PlaneSelectionManager>(Ui("PlaneSelection", screen));
+        var selection = Add<PlaneSelectionManager>(Object("PlaneSelection", root.transform)); // awake at boot, beside UpgradeManager
         selection.planeNames = new List<Item>();
         selection.planeValues = new List<Vector4>(PlaneValues);
         selection.planeModels = new List<GameObject>();
         for (int i = 0; i < PlaneNames.Length; i++)
         {
             selection.planeNames.Add(new Item { text = PlaneNames[i] });
-            var model = Object("Preview" + PlaneNames[i], selection.transform);
+            var model = Object("Preview" + PlaneNames[i], screen);
             Add<MeshFilter>(model);
             Add<MeshRenderer>(model);
             model.SetActive(i == 0);

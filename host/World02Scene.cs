@@ -38,7 +38,8 @@ public static class World02Scene
 
         data.sceneProfile = SharedProfile("World02Profile");
         data.camGO = MainMenuScene.CameraTemplate("World02CameraTemplate", dataGo.transform, 4000f, 120f, 20f, true);
-        data.postLists = new List<Object> { data.camGO.GetComponent<PaintPostProcess>(), data.camGO.GetComponent<PostProcessHeightFog>() };
+        // Its FSR replaces the main camera's, which TransitionScene destroys.
+        data.postLists = new List<Object> { data.camGO.GetComponent<PaintPostProcess>(), data.camGO.GetComponent<PostProcessHeightFog>(), Add<FidelityFX.FSR3.Fsr3UpscalerImageEffect>(data.camGO) };
         data.light = sun;
         data.skyColor = new Color(0.9f, 0.7f, 0.55f);
         data.equatorColor = new Color(0.8f, 0.65f, 0.5f);
