@@ -18,9 +18,12 @@ public class NoteManagerV2 : MonoBehaviour
     private bool isPlayerIn;
     private bool isLiked;
 
+    /// <summary>
+    /// A note that wakes late (the challenge's reward, hidden at first) keeps a message it was given before.
+    /// </summary>
     void Awake()
     {
-        noteHolder.SetActive(false);
+        noteHolder.SetActive(hasMessage);
     }
 
     public void SetMessageData(string playerID, string playerName, string message, int upvote)

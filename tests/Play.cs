@@ -62,4 +62,23 @@ public abstract class Play : IDisposable
     }
 
     protected static GameObject Find(string name) => GameObject.Find(name);
+
+    /// <summary>Places the player heading along its velocity, as a plane flies where its nose points.</summary>
+    protected static void PlaceFlying(Vector3 position, Vector3 velocity)
+    {
+        Place(position, velocity);
+        Player.rb.rotation = Quaternion.LookRotation(velocity);
+        Player.rb.angularVelocity = Vector3.zero;
+    }
+
+    /// <summary>Plays frame by frame until the condition holds, at most the given seconds; false if it never did.</summary>
+    protected static bool WaitFor(Func<bool> condition, float seconds)
+    {
+        for (float t = 0f; t <= seconds; t += Engine.FrameLength)
+        {
+            if (condition()) return true;
+            GameHost.Frames(1);
+        }
+        return condition();
+    }
 }

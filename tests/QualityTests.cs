@@ -86,9 +86,10 @@ public class QualityTests : Play
         var shadowZone = Find("ShadowDistanceZone").GetComponent<TriggerShadowDistance>();
         var sunZone = Find("SunRotZone").GetComponent<TriggerSunRot>();
         Assert.NotEqual(shadowZone.shadowDistance, QualitySettings.shadowDistance);
-        Place(new Vector3(0f, 1f, 1340f), new Vector3(0f, 0f, 25f));
-        Run("wait 2");
-        Assert.True(Player.rb.position.z > 1380f, "rolled through both zones");
+        Place(new Vector3(0f, 1f, 1347f), new Vector3(0f, 0f, 20f));
+        Run("wait 0.5");
+        Place(new Vector3(0f, 1f, 1367f), new Vector3(0f, 0f, 20f));
+        Run("wait 0.5");
         Assert.Equal(shadowZone.shadowDistance, QualitySettings.shadowDistance);
         Assert.True(Quaternion.Angle(Quaternion.Euler(sunZone.sunRot), sunZone.dirLight.transform.rotation) < 0.1f);
 

@@ -604,8 +604,9 @@ namespace UnityEngine
         /// The loop thread's SynchronizationContext. Posts from the loop thread run at the next continuation point
         /// (after coroutines). Posts from other threads (the timers of Task.Delay) carry the real time they arrived.
         /// Once game code starts a timer, frames are paced to real time from that moment (frame k after it starts k
-        /// frame lengths later) until no timer is left, and frame k runs the posts that arrived before half a frame
-        /// past its start, so `await Task.Delay(ms)` resumes in the frame about ms of frame time later, deterministically.
+        /// frame lengths later) until each timer started has posted back (or none has for a second: a timer of
+        /// another part of the process), and frame k runs the posts that arrived before half a frame past its
+        /// start, so `await Task.Delay(ms)` resumes in the frame about ms of frame time later, deterministically.
         /// </summary>
         sealed class LoopContext : SynchronizationContext
         {
@@ -613,14 +614,19 @@ namespace UnityEngine
             readonly object m_Lock = new object();
             readonly List<(long stamp, SendOrPostCallback d, object state)> m_Queue = new List<(long, SendOrPostCallback, object)>();
             bool m_Paced;
-            long m_Anchor, m_KnownTimers, m_Baseline;
-            int m_AnchorFrame, m_IdleFrames;
+            long m_Anchor, m_KnownTimers, m_LastCallback;
+            int m_AnchorFrame, m_IdleFrames, m_Pending;
 
             internal LoopContext() { m_KnownTimers = Timer.ActiveCount; }
 
             public override void Post(SendOrPostCallback d, object state)
             {
-                lock (m_Lock) m_Queue.Add((Thread.CurrentThread == m_Thread ? long.MinValue : Stopwatch.GetTimestamp(), d, state));
+                bool fromTimer = Thread.CurrentThread != m_Thread;
+                lock (m_Lock)
+                {
+                    m_Queue.Add((fromTimer ? Stopwatch.GetTimestamp() : long.MinValue, d, state));
+                    if (fromTimer) { m_Pending--; m_LastCallback = Stopwatch.GetTimestamp(); }
+                }
             }
             public override void Send(SendOrPostCallback d, object state) => d(state);
             public override SynchronizationContext CreateCopy() => this;
@@ -636,10 +642,14 @@ namespace UnityEngine
             internal void CheckTimers()
             {
                 long count = Timer.ActiveCount;
-                if (count > m_KnownTimers && !m_Paced)
+                if (count > m_KnownTimers)
                 {
-                    m_Paced = true; m_IdleFrames = 0; m_Baseline = m_KnownTimers;
-                    m_Anchor = Stopwatch.GetTimestamp(); m_AnchorFrame = Time.frameCount;
+                    lock (m_Lock) { m_Pending += (int)(count - m_KnownTimers); m_LastCallback = Stopwatch.GetTimestamp(); }
+                    if (!m_Paced)
+                    {
+                        m_Paced = true; m_IdleFrames = 0;
+                        m_Anchor = Stopwatch.GetTimestamp(); m_AnchorFrame = Time.frameCount;
+                    }
                 }
                 m_KnownTimers = count;
             }
@@ -677,9 +687,13 @@ namespace UnityEngine
             {
                 CheckTimers();
                 if (!m_Paced) return;
-                bool pending;
-                lock (m_Lock) pending = m_Queue.Count > 0;
-                if (m_KnownTimers <= m_Baseline && !pending) { if (++m_IdleFrames >= 2) m_Paced = false; }
+                bool waiting;
+                lock (m_Lock)
+                {
+                    if (Stopwatch.GetTimestamp() - m_LastCallback > Stopwatch.Frequency) m_Pending = 0;
+                    waiting = m_Queue.Count > 0 || m_Pending > 0;
+                }
+                if (!waiting) { if (++m_IdleFrames >= 2) m_Paced = false; }
                 else m_IdleFrames = 0;
             }
 

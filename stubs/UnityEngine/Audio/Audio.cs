@@ -50,7 +50,7 @@ namespace UnityEngine
         public float lastOneShotVolume { get; private set; }
         public int oneShotCount { get; private set; }
 
-        bool playing, paused;
+        bool playing, paused, seeked; // seeked: time was set since the last Play/Stop, so Play starts there
         float pos, syncAt, pitchValue = 1f; // position (s) at unscaled time syncAt
 
         float Elapsed => pos + (playing && !paused ? (Time.unscaledTime - syncAt) * pitchValue : 0f);
@@ -76,7 +76,7 @@ namespace UnityEngine
                 float t = Elapsed;
                 return loop ? t % clip.length : Mathf.Min(t, clip.length);
             }
-            set { pos = value; syncAt = Time.unscaledTime; }
+            set { pos = value; syncAt = Time.unscaledTime; seeked = true; }
         }
 
         void OnEnable() { if (playOnAwake && clip != null) Play(); }
@@ -85,10 +85,11 @@ namespace UnityEngine
         public void Play()
         {
             if (clip == null) return;
-            playing = true; paused = false; pos = 0f; syncAt = Time.unscaledTime;
+            if (!seeked) pos = 0f;
+            playing = true; paused = seeked = false; syncAt = Time.unscaledTime;
         }
 
-        public void Stop() { playing = paused = false; pos = 0f; }
+        public void Stop() { playing = paused = seeked = false; pos = 0f; }
         public void Pause() { if (playing && !paused) { Sync(); paused = true; } }
         public void UnPause() { if (paused) { paused = false; syncAt = Time.unscaledTime; } }
 
