@@ -1,5 +1,7 @@
 using System.Collections;
 using Cinemachine;
+using DG.Tweening;
+using DG.Tweening.Core;
 using UnityEngine;
 
 /// <summary>
@@ -73,20 +75,34 @@ public class CameraManager : MonoBehaviour
     {
         Vector3 forward = PlayerManager.Instance.transform.forward;
         forward.y = 0;
-        ForceCamRotation(index, Vector3.SignedAngle(Vector3.forward, forward, Vector3.up));
-    }
-
-    public void ResetCameraAngleVertical(int index)
-    {
-        GetFreeLook(index).m_YAxis.Value = defaultYAxis;
+        (index == 0 ? VcamPlane : VcamBall).m_XAxis.Value = Vector3.SignedAngle(Vector3.forward, forward, Vector3.up);
     }
 
     /// <summary>
-    /// Sets the FreeLook's heading in degrees around world up (0 looks along +Z).
+    /// Brings both FreeLooks back to the default height over time seconds (0: at once).
     /// </summary>
-    public void ForceCamRotation(int index, float angle)
+    public void ResetCameraAngleVertical(float time)
     {
-        GetFreeLook(index).m_XAxis.Value = angle;
+        float planeFrom = VcamPlane.m_YAxis.Value, ballFrom = VcamBall.m_YAxis.Value;
+        Blend(time, x =>
+        {
+            VcamPlane.m_YAxis.Value = Mathf.Lerp(planeFrom, defaultYAxis, x);
+            VcamBall.m_YAxis.Value = Mathf.Lerp(ballFrom, defaultYAxis, x);
+        });
+    }
+
+    /// <summary>
+    /// Turns both FreeLooks to a heading in degrees around world up (0 looks along +Z) over time
+    /// seconds (0: at once), so the camera of whichever form is live faces it, e.g. after a respawn.
+    /// </summary>
+    public void ForceCamRotation(float time, float angle)
+    {
+        float planeFrom = VcamPlane.m_XAxis.Value, ballFrom = VcamBall.m_XAxis.Value;
+        Blend(time, x =>
+        {
+            VcamPlane.m_XAxis.Value = Mathf.LerpAngle(planeFrom, angle, x);
+            VcamBall.m_XAxis.Value = Mathf.LerpAngle(ballFrom, angle, x);
+        });
     }
 
     public void CameraChangeBlendTime(float time)
@@ -99,9 +115,12 @@ public class CameraManager : MonoBehaviour
         StartCoroutine(WaitUnFreeze(delay));
     }
 
-    CinemachineFreeLook GetFreeLook(int index)
+    void Blend(float time, DOSetter<float> set)
     {
-        return index == 0 ? VcamPlane : VcamBall;
+        if (time <= 0)
+            set(1);
+        else
+            DOTween.To(set, 0, 1, time);
     }
 
     IEnumerator WaitUnFreeze(float delay)
