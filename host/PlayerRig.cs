@@ -218,6 +218,7 @@ public class PlayerRig
         camManager.brain = brain;
         camManager.VcamPlane = vcamPlane;
         camManager.VcamBall = vcamBall;
+        camManager.freezeCamInputs = true; // until the intro hands the ball back (IntroManager.ResumePlay)
         var volume = Add<PostProcessVolume>(camGO);
         volume.isGlobal = true;
         volume.sharedProfile = SharedProfile("World01Profile");

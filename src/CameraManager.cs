@@ -21,7 +21,7 @@ public class CameraManager : MonoBehaviour
     public Vector2 padSpeed = new Vector2(180f, 1.2f);
     public float defaultYAxis = 0.5f;
 
-    [Tooltip("When set, camera input is ignored until UnFreezeCamInputs (the intro sets it).")]
+    [Tooltip("When set, camera input is ignored until UnFreezeCamInputs (the intro's end calls it).")]
     public bool freezeCamInputs;
 
     void Awake()

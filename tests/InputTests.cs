@@ -33,7 +33,6 @@ public class InputTests : Play
     [InlineData("Gliding", "0.3", true)]
     public void ActionsHaveADeadZone(string action, string value, bool on)
     {
-        StartPlaying();
         Run("hold " + action + " " + value, "frames 1");
         Assert.Equal(on, action == "Diving" ? Inputs.GetDiving() : action == "Gliding" ? Inputs.GetGliding() : Inputs.GetAnyPlayerMovement());
     }

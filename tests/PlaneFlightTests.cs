@@ -35,6 +35,7 @@ public class PlaneFlightTests : Flight
         Assert.True(Player.pMPlane.ptsSpeed.trails.TrueForAll(t => t.isEmitting), "speed trails at 30");
         Run("hold HorizontalMouseMovement -1", "wait 0.5");
         Assert.True(Player.transform.forward.x > 0.2f, "the mouse turns the plane");
+        Assert.True(PaperShapeKey.Instance.skinnedMesh.GetBlendShapeWeight(4) > 10f, "the paper bends into the turn");
         Assert.Empty(Errors);
     }
 

@@ -603,10 +603,11 @@ namespace UnityEngine
         /// <summary>
         /// The loop thread's SynchronizationContext. Posts from the loop thread run at the next continuation point
         /// (after coroutines). Posts from other threads (the timers of Task.Delay) carry the real time they arrived.
-        /// Once game code starts a timer, frames are paced to real time from that moment (frame k after it starts k
-        /// frame lengths later) until each timer started has posted back (or none has for a second: a timer of
-        /// another part of the process), and frame k runs the posts that arrived before half a frame past its
-        /// start, so `await Task.Delay(ms)` resumes in the frame about ms of frame time later, deterministically.
+        /// Once game code starts a timer while one of its `async void` methods is under way, frames are paced to
+        /// real time from that moment (frame k after it starts k frame lengths later) until each timer started has
+        /// posted back (or none has for a second: a timer of another part of the process), and frame k runs the
+        /// posts that arrived before half a frame past its start, so `await Task.Delay(ms)` resumes in the frame
+        /// about ms of frame time later, deterministically.
         /// </summary>
         sealed class LoopContext : SynchronizationContext
         {
@@ -615,7 +616,7 @@ namespace UnityEngine
             readonly List<(long stamp, SendOrPostCallback d, object state)> m_Queue = new List<(long, SendOrPostCallback, object)>();
             bool m_Paced;
             long m_Anchor, m_KnownTimers, m_LastCallback;
-            int m_AnchorFrame, m_IdleFrames, m_Pending;
+            int m_AnchorFrame, m_IdleFrames, m_Pending, m_Operations;
 
             internal LoopContext() { m_KnownTimers = Timer.ActiveCount; }
 
@@ -629,6 +630,8 @@ namespace UnityEngine
                 }
             }
             public override void Send(SendOrPostCallback d, object state) => d(state);
+            public override void OperationStarted() => Interlocked.Increment(ref m_Operations);
+            public override void OperationCompleted() => Interlocked.Decrement(ref m_Operations);
             public override SynchronizationContext CreateCopy() => this;
 
             long FrameStart(int frame) => m_Anchor + (long)((frame - m_AnchorFrame) * (double)FrameLength * Stopwatch.Frequency);
@@ -642,7 +645,7 @@ namespace UnityEngine
             internal void CheckTimers()
             {
                 long count = Timer.ActiveCount;
-                if (count > m_KnownTimers)
+                if (count > m_KnownTimers && m_Operations > 0)
                 {
                     lock (m_Lock) { m_Pending += (int)(count - m_KnownTimers); m_LastCallback = Stopwatch.GetTimestamp(); }
                     if (!m_Paced)
@@ -656,7 +659,7 @@ namespace UnityEngine
 
             internal void Pace()
             {
-                CheckTimers();
+                m_KnownTimers = Timer.ActiveCount; // timers started between frames are not the game's
                 if (m_Paced) SleepUntil(FrameStart(Time.frameCount + 1));
             }
 
@@ -690,7 +693,7 @@ namespace UnityEngine
                 bool waiting;
                 lock (m_Lock)
                 {
-                    if (Stopwatch.GetTimestamp() - m_LastCallback > Stopwatch.Frequency) m_Pending = 0;
+                    if (m_Operations <= 0 || Stopwatch.GetTimestamp() - m_LastCallback > Stopwatch.Frequency) m_Pending = 0;
                     waiting = m_Queue.Count > 0 || m_Pending > 0;
                 }
                 if (!waiting) { if (++m_IdleFrames >= 2) m_Paced = false; }
