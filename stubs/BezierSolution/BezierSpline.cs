@@ -10,10 +10,6 @@ namespace BezierSolution
     {
         public bool loop;
 
-        /// <summary>The child BezierPoints, in child order.</summary>
-        public int Count => Points().Length;
-        public BezierPoint this[int index] => Points()[index];
-
         BezierPoint[] Points()
         {
             int n = 0;
@@ -145,7 +141,6 @@ namespace BezierSolution
         internal bool hasFollowing, hasPreceding;
 
         public Vector3 position { get => transform.position; set => transform.position = value; }
-        public Vector3 localPosition { get => transform.localPosition; set => transform.localPosition = value; }
 
         BezierSpline Spline => transform.parent == null ? null : transform.parent.GetComponent<BezierSpline>();
 

@@ -14,7 +14,7 @@ namespace Cinemachine
     [Serializable]
     public partial struct CinemachineBlendDefinition
     {
-        public enum Style { Cut, EaseInOut, EaseIn, EaseOut, HardIn, HardOut, Linear, Custom }
+        public enum Style { Cut, EaseInOut, EaseIn, EaseOut, HardIn, HardOut }
 
         public Style m_Style;
         public float m_Time;
@@ -58,7 +58,6 @@ namespace Cinemachine
 
         public ICinemachineCamera ActiveVirtualCamera => live == null ? null : live;
         public bool IsBlending => blending;
-        public Camera OutputCamera => GetComponent<Camera>();
 
         public static void EngineUpdate(float deltaTime, float unscaledDeltaTime)
         {

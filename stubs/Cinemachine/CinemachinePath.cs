@@ -28,7 +28,6 @@ namespace Cinemachine
         public partial struct Waypoint
         {
             public Vector3 position;
-            public float roll;
         }
 
         public bool m_Looped;

@@ -11,9 +11,7 @@ namespace Cinemachine
     public partial interface ICinemachineCamera
     {
         string Name { get; }
-        int Priority { get; set; }
         GameObject VirtualCameraGameObject { get; }
-        CameraState State { get; }
     }
 
     [Serializable]
@@ -248,9 +246,7 @@ namespace Cinemachine
 
     /// <summary>The body of a FreeLook rig; the FreeLook reads its damping.</summary>
     [Serializable]
-    public partial class CinemachineOrbitalTransposer : CinemachineTransposer
-    {
-    }
+    public partial class CinemachineOrbitalTransposer : CinemachineTransposer { }
 
     /// <summary>Aim: looks at the LookAt target (plus offset), placing it at (m_ScreenX, m_ScreenY) on screen.</summary>
     [Serializable]

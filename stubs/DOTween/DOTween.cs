@@ -1,6 +1,6 @@
 // Stand-in for DOTween (DG.Tweening; the package is not here): real tweens advanced by the frame loop
 // through DOTween.EngineUpdate(UpdateType, deltaTime, unscaledDeltaTime). A tween starts on the frame
-// after its creation; a completed or killed tween leaves the list. Host/tests: DOTween.TotalActiveTweens().
+// after its creation; a completed or killed tween leaves the list.
 using System;
 using System.Collections.Generic;
 using DG.Tweening.Core;
@@ -38,14 +38,6 @@ namespace DG.Tweening
             foreach (var t in tweens) t.active = false;
             tweens.Clear();
             timeScale = 1f;
-        }
-
-        /// <summary>Tweens alive at top level (nested sequence members are not counted).</summary>
-        public static int TotalActiveTweens()
-        {
-            int n = 0;
-            foreach (var t in tweens) if (t.active) n++;
-            return n;
         }
 
         public static void EngineUpdate(UpdateType type, float deltaTime, float unscaledDeltaTime)

@@ -31,12 +31,6 @@ namespace DG.Tweening
             return t;
         }
 
-        public static T SetDelay<T>(this T t, float delay) where T : Tween
-        {
-            if (t != null && !t.started) t.delay = delay;
-            return t;
-        }
-
         public static T SetTarget<T>(this T t, object target) where T : Tween
         {
             if (t != null) t.target = target;
@@ -46,12 +40,6 @@ namespace DG.Tweening
         public static T OnComplete<T>(this T t, TweenCallback action) where T : Tween
         {
             if (t != null) t.onComplete = action;
-            return t;
-        }
-
-        public static T OnUpdate<T>(this T t, TweenCallback action) where T : Tween
-        {
-            if (t != null) t.onUpdate = action;
             return t;
         }
 
@@ -77,8 +65,6 @@ namespace DG.Tweening
     public static partial class TweenExtensions
     {
         public static bool IsActive(this Tween t) => t != null && t.active;
-
-        public static bool IsPlaying(this Tween t) => t != null && t.active && !t.isComplete;
 
         /// <summary>Kills the tween; with complete, it first jumps to its end and fires OnComplete.</summary>
         public static void Kill(this Tween t, bool complete = false)

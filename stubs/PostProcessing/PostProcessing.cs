@@ -1,56 +1,10 @@
 // Stand-in for Unity's Post-processing Stack (not here; nothing is drawn): volumes keep their
-// profile, weight and priority, profiles keep their effect settings, the layer keeps its
-// anti-aliasing choice and TAA settings.
+// profile, weight and priority, the layer keeps its anti-aliasing choice and TAA settings.
 using System;
-using System.Collections.Generic;
 
 namespace UnityEngine.Rendering.PostProcessing
 {
-    [Serializable]
-    public partial class ParameterOverride<T>
-    {
-        public T value;
-        public bool overrideState;
-
-        public void Override(T x) { overrideState = true; value = x; }
-        public static implicit operator T(ParameterOverride<T> parameter) => parameter.value;
-    }
-
-    [Serializable] public partial class FloatParameter : ParameterOverride<float> { }
-    [Serializable] public partial class IntParameter : ParameterOverride<int> { }
-    [Serializable] public partial class BoolParameter : ParameterOverride<bool> { }
-    [Serializable] public partial class ColorParameter : ParameterOverride<Color> { }
-
-    [Serializable]
-    public partial class PostProcessEffectSettings
-    {
-        public bool active = true;
-        public BoolParameter enabled = new BoolParameter { value = true, overrideState = true };
-    }
-
-    public partial class PostProcessProfile : Object
-    {
-        public List<PostProcessEffectSettings> settings = new List<PostProcessEffectSettings>();
-
-        public bool TryGetSettings<T>(out T outSetting) where T : PostProcessEffectSettings
-        {
-            outSetting = GetSetting<T>();
-            return outSetting != null;
-        }
-
-        public T GetSetting<T>() where T : PostProcessEffectSettings
-        {
-            foreach (var s in settings) if (s is T t) return t;
-            return null;
-        }
-
-        public T AddSettings<T>() where T : PostProcessEffectSettings, new()
-        {
-            var s = new T();
-            settings.Add(s);
-            return s;
-        }
-    }
+    public partial class PostProcessProfile : Object { }
 
     public partial class PostProcessVolume : MonoBehaviour
     {

@@ -12,13 +12,12 @@ using UnityEngine;
 
 namespace Rewired
 {
-    public enum ControllerType { Keyboard = 0, Mouse = 1, Joystick = 2, Custom = 20 }
+    public enum ControllerType { Keyboard = 0, Mouse = 1, Joystick = 2 }
 
     public partial class Controller
     {
         public readonly ControllerType type;
         public readonly int id;
-        public string name => type.ToString();
         internal Controller(ControllerType type, int id) { this.type = type; this.id = id; }
     }
 
@@ -27,18 +26,17 @@ namespace Rewired
         internal sealed class Action
         {
             public float value;
-            public int posDown = -1, posUp = -1, negDown = -1, negUp = -1;
+            public int posDown = -1, posUp = -1, negDown = -1;
             public int releaseAfter = -1; // a tap: held only up to this frame
         }
 
         internal static readonly Dictionary<string, Action> actions = new Dictionary<string, Action>();
         static readonly Dictionary<ControllerType, Controller> controllerByType = new Dictionary<ControllerType, Controller>();
         internal static Controller lastActive;
-        static readonly Player player0 = new Player(0);
+        static readonly Player player0 = new Player();
 
         static ReInput() { Engine.OnReset += HostReset; }
 
-        public static bool isReady => true;
         public static PlayerHelper players { get; } = new PlayerHelper();
         public static ControllerHelper controllers { get; } = new ControllerHelper();
 
@@ -57,7 +55,7 @@ namespace Rewired
             // An elapsed tap becomes a plain release.
             if (a.releaseAfter >= 0 && Time.frameCount > a.releaseAfter)
             {
-                if (a.value > 0) a.posUp = a.releaseAfter + 1; else if (a.value < 0) a.negUp = a.releaseAfter + 1;
+                if (a.value > 0) a.posUp = a.releaseAfter + 1;
                 a.value = 0f;
                 a.releaseAfter = -1;
             }
@@ -70,7 +68,6 @@ namespace Rewired
             a.releaseAfter = -1;
             int f = NextFrame;
             if (a.value > 0 && value <= 0) a.posUp = f;
-            if (a.value < 0 && value >= 0) a.negUp = f;
             if (value > 0 && a.value <= 0) a.posDown = f;
             if (value < 0 && a.value >= 0) a.negDown = f;
             a.value = value;
@@ -96,15 +93,12 @@ namespace Rewired
         public sealed partial class PlayerHelper
         {
             internal PlayerHelper() { }
-            public int playerCount => 1;
             public Player GetPlayer(int playerId) => playerId == 0 ? player0 : null;
-            public Player GetPlayer(string name) => name == player0.name ? player0 : null;
         }
 
         public sealed partial class ControllerHelper
         {
             internal ControllerHelper() { }
-            public Controller GetLastActiveController() => lastActive;
             // Any action's button (positive or negative) went down this frame.
             public bool GetAnyButtonDown()
             {
@@ -121,23 +115,17 @@ namespace Rewired
 
     public partial class Player
     {
-        public readonly int id;
-        public string name => "Player" + id;
         public ControllerHelper controllers { get; } = new ControllerHelper();
-        internal Player(int id) { this.id = id; }
+        internal Player() { }
 
         static ReInput.Action A(string action) => ReInput.Get(action);
         static int Frame => Time.frameCount;
 
         public float GetAxis(string actionName) => A(actionName).value;
-        public float GetAxisRaw(string actionName) => A(actionName).value;
         public bool GetButton(string actionName) => A(actionName).value > 0f;
         public bool GetButtonDown(string actionName) => A(actionName).posDown == Frame;
         public bool GetButtonUp(string actionName) => A(actionName).posUp == Frame;
-        public bool GetNegativeButton(string actionName) => A(actionName).value < 0f;
         public bool GetNegativeButtonDown(string actionName) => A(actionName).negDown == Frame;
-        public bool GetNegativeButtonUp(string actionName) => A(actionName).negUp == Frame;
-        public bool GetAnyButtonDown() => ReInput.controllers.GetAnyButtonDown();
 
         public sealed partial class ControllerHelper
         {

@@ -10,11 +10,7 @@ public partial class SteamManager : MonoBehaviour
 
 namespace Steamworks
 {
-    public partial struct CSteamID
-    {
-        public ulong m_SteamID;
-        public CSteamID(ulong id) { m_SteamID = id; }
-    }
+    public partial struct CSteamID { }
 
     public static partial class SteamUser
     {

@@ -17,28 +17,16 @@ namespace UnityEngine.EventSystems
         public virtual bool IsActive() => isActiveAndEnabled;
     }
 
-    public abstract partial class AbstractEventData
-    {
-        protected bool m_Used;
-        public virtual bool used => m_Used;
-        public virtual void Use() => m_Used = true;
-        public virtual void Reset() => m_Used = false;
-    }
+    public abstract partial class AbstractEventData { }
 
     public partial class BaseEventData : AbstractEventData
     {
-        readonly EventSystem m_EventSystem;
-        public BaseEventData(EventSystem eventSystem) { m_EventSystem = eventSystem; }
-        public GameObject selectedObject
-        {
-            get => m_EventSystem != null ? m_EventSystem.currentSelectedGameObject : null;
-            set { if (m_EventSystem != null) m_EventSystem.SetSelectedGameObject(value, this); }
-        }
+        public BaseEventData(EventSystem eventSystem) { }
     }
 
     public partial class PointerEventData : BaseEventData
     {
-        public enum InputButton { Left = 0, Right = 1, Middle = 2 }
+        public enum InputButton { Left = 0 }
         public PointerEventData(EventSystem eventSystem) : base(eventSystem) { }
         public GameObject pointerEnter;
         public GameObject pointerPress;
@@ -63,7 +51,7 @@ namespace UnityEngine.EventSystems
     public partial interface IPointerClickHandler : IEventSystemHandler { void OnPointerClick(PointerEventData eventData); }
     public partial interface ISelectHandler : IEventSystemHandler { void OnSelect(BaseEventData eventData); }
     public partial interface IDeselectHandler : IEventSystemHandler { void OnDeselect(BaseEventData eventData); }
-    public partial interface ISubmitHandler : IEventSystemHandler { void OnSubmit(BaseEventData eventData); }
+    public partial interface ISubmitHandler : IEventSystemHandler { }
 
     public static partial class ExecuteEvents
     {
@@ -77,7 +65,6 @@ namespace UnityEngine.EventSystems
         public static EventFunction<IPointerClickHandler> pointerClickHandler { get; } = (h, d) => h.OnPointerClick((PointerEventData)d);
         public static EventFunction<ISelectHandler> selectHandler { get; } = (h, d) => h.OnSelect(d);
         public static EventFunction<IDeselectHandler> deselectHandler { get; } = (h, d) => h.OnDeselect(d);
-        public static EventFunction<ISubmitHandler> submitHandler { get; } = (h, d) => h.OnSubmit(d);
 
         static List<T> Handlers<T>(GameObject go) where T : IEventSystemHandler
         {
@@ -129,8 +116,6 @@ namespace UnityEngine.EventSystems
         }
 
         public GameObject firstSelectedGameObject;
-        public bool sendNavigationEvents = true;
-        public int pixelDragThreshold = 10;
         GameObject m_Selected;
         PointerEventData m_Pointer;
         public GameObject currentSelectedGameObject => m_Selected;

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.UI (uGUI; Unity is not here): graphics keep colour, sprite and text;
+// Stand-in for UnityEngine.UI (uGUI; Unity is not here): graphics keep colour and text;
 // selectables know whether they can be used (their own flag and the CanvasGroups above them), take
 // the EventSystem's selection, and a Button invokes onClick when clicked or submitted.
 // Host: click a button as a player would with
@@ -14,39 +14,24 @@ namespace UnityEngine.UI
     {
         [SerializeField] protected Color m_Color = Color.white;
         public virtual Color color { get => m_Color; set => m_Color = value; }
-        public virtual bool raycastTarget { get; set; } = true;
         protected Material m_Material;
         public virtual Material material { get => m_Material; set => m_Material = value; }
-        public RectTransform rectTransform => transform as RectTransform;
     }
 
-    public abstract partial class MaskableGraphic : Graphic
-    {
-        public bool maskable = true;
-    }
+    public abstract partial class MaskableGraphic : Graphic { }
 
-    public partial class Image : MaskableGraphic
-    {
-        public enum Type { Simple, Sliced, Tiled, Filled }
-        public Sprite sprite;
-        public Type type;
-        public bool preserveAspect;
-        float m_FillAmount = 1f;
-        public float fillAmount { get => m_FillAmount; set => m_FillAmount = Mathf.Clamp01(value); }
-    }
+    public partial class Image : MaskableGraphic { }
 
     public partial class Text : MaskableGraphic
     {
         [SerializeField] protected string m_Text = "";
         public virtual string text { get => m_Text; set => m_Text = value ?? ""; }
-        public int fontSize = 14;
     }
 
     [RequireComponent(typeof(RectTransform))]
     public partial class Selectable : UIBehaviour, IPointerDownHandler, ISelectHandler, IDeselectHandler
     {
         [SerializeField] bool m_Interactable = true;
-        public Graphic targetGraphic;
         public bool hasSelection { get; private set; }
 
         public bool interactable
@@ -62,13 +47,6 @@ namespace UnityEngine.UI
 
         // Its own flag and every CanvasGroup above it (up to one that ignores its parents) allow use.
         public virtual bool IsInteractable() => m_Interactable && CanvasGroup.AllowsInteraction(gameObject);
-
-        public virtual void Select()
-        {
-            var es = EventSystem.current;
-            if (es == null || es.alreadySelecting) return;
-            es.SetSelectedGameObject(gameObject);
-        }
 
         public virtual void OnPointerDown(PointerEventData eventData)
         {
@@ -103,8 +81,6 @@ namespace UnityEngine.UI
         {
             if (eventData.button == PointerEventData.InputButton.Left) Press();
         }
-
-        public virtual void OnSubmit(BaseEventData eventData) => Press();
     }
 
     [RequireComponent(typeof(RectTransform))]

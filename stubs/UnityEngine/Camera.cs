@@ -1,27 +1,21 @@
 // Stand-in for UnityEngine's Camera, Light, QualitySettings, RenderSettings, Graphics, GL and Gizmos (Unity is
 // not here): nothing is drawn; the camera does its projection math (OpenGL conventions, aspect from Screen),
 // QualitySettings keeps three levels with their own shadow distance, RenderSettings keeps the scene's lighting
-// and fog. Statics are put back by Engine.Reset. Hosts/tests read QualitySettings.GetQualityLevel(),
-// QualitySettings.names and QualitySettings.shadowDistance.
-using System;
+// and fog. Statics are put back by Engine.Reset. Hosts/tests read QualitySettings.GetQualityLevel()
+// and QualitySettings.shadowDistance.
 
 namespace UnityEngine
 {
-    public enum CameraClearFlags { Skybox = 1, Color = 2, SolidColor = 2, Depth = 3, Nothing = 4 }
-    public enum RenderingPath { UsePlayerSettings = -1, VertexLit = 0, Forward = 1, DeferredLighting = 2, DeferredShading = 3 }
-    [Flags] public enum DepthTextureMode { None = 0, Depth = 1, DepthNormals = 2, MotionVectors = 4 }
-    public enum LightType { Spot, Directional, Point, Area }
-    public enum LightShadows { None, Hard, Soft }
-    public enum FogMode { Linear = 1, Exponential = 2, ExponentialSquared = 3 }
+    public enum CameraClearFlags { Skybox = 1 }
+    public enum RenderingPath { UsePlayerSettings = -1 }
+    public enum LightShadows { None, Soft = 2 }
+    public enum FogMode { ExponentialSquared = 3 }
 
     public partial class Camera : Behaviour
     {
         public float fieldOfView = 60f, nearClipPlane = 0.3f, farClipPlane = 1000f;
-        public int cullingMask = -1;
-        public DepthTextureMode depthTextureMode;
         public CameraClearFlags clearFlags = CameraClearFlags.Skybox;
         public RenderingPath renderingPath = RenderingPath.UsePlayerSettings;
-        public Color backgroundColor = new Color(0.19f, 0.3f, 0.47f, 0f);
         public RenderTexture targetTexture;
         float? aspectSet;
 
@@ -30,7 +24,6 @@ namespace UnityEngine
             get => aspectSet ?? (targetTexture != null ? (float)targetTexture.width / targetTexture.height : (float)Screen.width / Mathf.Max(1, Screen.height));
             set => aspectSet = value;
         }
-        public void ResetAspect() => aspectSet = null;
 
         // The enabled camera tagged MainCamera, else the first enabled one.
         public static Camera main
@@ -107,7 +100,6 @@ namespace UnityEngine
 
     public partial class Light : Behaviour
     {
-        public LightType type = LightType.Directional;
         public float intensity = 1f;
         public Color color = Color.white;
         public LightShadows shadows = LightShadows.None;
@@ -123,7 +115,6 @@ namespace UnityEngine
         static QualitySettings() { Engine.OnReset += Reset; Reset(); }
         static void Reset() { level = 0; shadowDistance = levelShadowDistances[0]; }
 
-        public static string[] names => (string[])levelNames.Clone();
         public static float shadowDistance;
 
         public static int GetQualityLevel() => level;

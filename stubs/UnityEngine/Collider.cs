@@ -1,5 +1,5 @@
 // Stand-in for UnityEngine's colliders (Unity is not here): Collider, BoxCollider, SphereCollider,
-// CapsuleCollider, MeshCollider and WheelCollider. Every shape is an axis-aligned box or a sphere in
+// MeshCollider and WheelCollider. Every shape is an axis-aligned box or a sphere in
 // world space (rotation is ignored); a MeshCollider with a mesh is its mesh's world box, and rays hit
 // its triangles. Physics.cs keeps the list of colliders and does the queries and contacts.
 using System;
@@ -9,33 +9,12 @@ namespace UnityEngine
     public partial class Collider : Component
     {
         bool _enabled = true;
-        bool ownMaterial;
 
         public Collider() { Physics.Register(this); }
 
         public bool enabled { get => _enabled; set => _enabled = value; }
         public bool isTrigger { get; set; }
         public PhysicMaterial sharedMaterial { get; set; }
-
-        // As in Unity, reading material gives this collider its own copy of the shared one.
-        public PhysicMaterial material
-        {
-            get
-            {
-                if (!ownMaterial)
-                {
-                    var s = sharedMaterial;
-                    sharedMaterial = s == null ? new PhysicMaterial("Default (Instance)") : new PhysicMaterial(s.name + " (Instance)")
-                    {
-                        dynamicFriction = s.dynamicFriction, staticFriction = s.staticFriction, bounciness = s.bounciness,
-                        frictionCombine = s.frictionCombine, bounceCombine = s.bounceCombine
-                    };
-                    ownMaterial = true;
-                }
-                return sharedMaterial;
-            }
-            set { sharedMaterial = value; ownMaterial = true; }
-        }
 
         public Rigidbody attachedRigidbody => gameObject != null ? gameObject.GetComponentInParent<Rigidbody>() : null;
 
@@ -87,26 +66,9 @@ namespace UnityEngine
         internal override void GetBox(out Vector3 c, out Vector3 e) { GetSphere(out c, out var r); e = Vector3.one * r; }
     }
 
-    public partial class CapsuleCollider : Collider
-    {
-        public Vector3 center { get; set; }
-        public float radius { get; set; } = 0.5f;
-        public float height { get; set; } = 2f;
-        public int direction { get; set; } = 1;
-
-        internal override void GetBox(out Vector3 c, out Vector3 e)
-        {
-            c = transform.TransformPoint(center);
-            var local = Vector3.one * radius;
-            local[direction] = Math.Max(radius, height * 0.5f);
-            e = Vector3.Scale(local, AbsScale(transform));
-        }
-    }
-
     public partial class MeshCollider : Collider
     {
         public Mesh sharedMesh { get; set; }
-        public bool convex { get; set; }
 
         // The world box around the mesh's bounds; with no mesh, a unit box scaled by the object.
         internal override void GetBox(out Vector3 c, out Vector3 e)

@@ -39,7 +39,7 @@ namespace UnityEngine
         internal static readonly List<(string name, Action build)> s_BuildList = new List<(string, Action)>();
         static readonly Dictionary<string, Action> s_OutsideBuild = new Dictionary<string, Action>();
         internal static readonly List<SceneRecord> s_Scenes = new List<SceneRecord>();
-        internal static SceneRecord s_ActiveScene, s_DontDestroyScene, s_Building;
+        internal static SceneRecord s_ActiveScene, s_Building;
         static readonly List<(SceneRecord rec, LoadSceneMode mode, AsyncOperation op, bool unload)> s_SceneOps = new List<(SceneRecord, LoadSceneMode, AsyncOperation, bool)>();
 
         static readonly List<GameObject> s_Objects = new List<GameObject>();
@@ -85,7 +85,7 @@ namespace UnityEngine
             s_Context.Pace();
             Time.frameCount++;
             float unscaled = FrameLength, dt = Mathf.Min(unscaled * Time.timeScale, Time.maximumDeltaTime);
-            Time.s_Unscaled += unscaled; Time.s_UnscaledDeltaTime = unscaled;
+            Time.s_Unscaled += unscaled;
             Time.s_Time += dt; Time.s_DeltaTime = dt;
             Input.BeginFrame();
 
@@ -149,7 +149,7 @@ namespace UnityEngine
             foreach (var go in s_Objects) { go.m_Destroyed = true; foreach (var c in go.m_Components) c.m_Destroyed = true; }
             s_Objects.Clear(); s_Behaviours.Clear(); s_StartQueue.Clear(); s_Coroutines.Clear();
             s_DestroyQueue.Clear(); s_Sleepers.Clear(); s_SceneOps.Clear(); s_Scenes.Clear();
-            s_ActiveScene = s_DontDestroyScene = s_Building = null;
+            s_ActiveScene = s_Building = null;
             s_Suspend = 0; s_FixedSteps = 0;
             s_QuitSent = false; Quit = false;
             s_RenderSrc = s_RenderDst = null;
@@ -235,14 +235,6 @@ namespace UnityEngine
             rec.isLoaded = false;
             s_Scenes.Remove(rec);
             if (s_ActiveScene == rec) s_ActiveScene = s_Scenes.Find(r => r.isLoaded);
-        }
-
-        internal static void DontDestroyOnLoad(Object target)
-        {
-            var go = target as GameObject ?? (target as Component)?.gameObject;
-            if (go is null) return;
-            if (s_DontDestroyScene == null) s_DontDestroyScene = new SceneRecord { name = "DontDestroyOnLoad", isLoaded = true };
-            go.transform.root.gameObject.m_Scene = s_DontDestroyScene;
         }
 
         static void RunInitializers(bool beforeScene)

@@ -1,5 +1,5 @@
 // Stand-in for UnityEngine.GameObject (Unity is not here): components, activation (with the life-cycle
-// messages the engine loop sends), hierarchy queries, layer, tag, scene, SendMessage, Find.
+// messages the engine loop sends), hierarchy queries, layer, tag, SendMessage, Find.
 using System;
 using System.Collections.Generic;
 using UnityEngine.SceneManagement;
@@ -32,7 +32,6 @@ namespace UnityEngine
         public Transform transform => m_Transform;
         public int layer { get; set; }
         public string tag { get; set; } = "Untagged";
-        public Scene scene => new Scene(transform.root.gameObject.m_Scene);
         public bool activeSelf => m_ActiveSelf;
         public bool activeInHierarchy => m_ActiveSelf && (m_Transform.parent is null || m_Transform.parent.gameObject.activeInHierarchy);
 
@@ -93,35 +92,17 @@ namespace UnityEngine
             foreach (var c in m_Components) if (c is T t && !c.m_Destroyed) list.Add(t);
             return list.ToArray();
         }
-        public void GetComponents<T>(List<T> results)
-        {
-            results.Clear();
-            foreach (var c in m_Components) if (c is T t && !c.m_Destroyed) results.Add(t);
-        }
-        public Component[] GetComponents(Type type)
-        {
-            var list = new List<Component>();
-            foreach (var c in m_Components) if (type.IsInstanceOfType(c) && !c.m_Destroyed) list.Add(c);
-            return list.ToArray();
-        }
 
-        public T GetComponentInChildren<T>() => GetComponentInChildren<T>(false);
         public T GetComponentInChildren<T>(bool includeInactive)
         {
             var all = GetComponentsInChildren<T>(includeInactive);
             return all.Length > 0 ? all[0] : default;
         }
-        public T[] GetComponentsInChildren<T>() => GetComponentsInChildren<T>(false);
         public T[] GetComponentsInChildren<T>(bool includeInactive)
         {
             var list = new List<T>();
             Collect(this, includeInactive, list);
             return list.ToArray();
-        }
-        public void GetComponentsInChildren<T>(bool includeInactive, List<T> results)
-        {
-            results.Clear();
-            Collect(this, includeInactive, results);
         }
         static void Collect<T>(GameObject go, bool includeInactive, List<T> list)
         {
@@ -142,9 +123,6 @@ namespace UnityEngine
             return default;
         }
 
-        public void SendMessage(string methodName) => SendMessage(methodName, null, SendMessageOptions.RequireReceiver);
-        public void SendMessage(string methodName, object value) => SendMessage(methodName, value, SendMessageOptions.RequireReceiver);
-        public void SendMessage(string methodName, SendMessageOptions options) => SendMessage(methodName, null, options);
         public void SendMessage(string methodName, object value, SendMessageOptions options)
         {
             bool found = false;

@@ -1,6 +1,6 @@
-// Stand-in for UnityEngine.Object (Unity is not here): names, Destroy at frame end, DestroyImmediate,
-// Instantiate (clones a GameObject hierarchy with its components), DontDestroyOnLoad, FindObjectOfType(s),
-// and Unity's `==`/bool where a destroyed object equals null.
+// Stand-in for UnityEngine.Object (Unity is not here): names, Destroy at frame end,
+// Instantiate (clones a GameObject hierarchy with its components), FindObjectOfType(s),
+// and Unity's `==` where a destroyed object equals null.
 using System;
 using System.Collections.Generic;
 
@@ -27,21 +27,14 @@ namespace UnityEngine
             return xn || yn ? xn && yn : ReferenceEquals(x, y);
         }
         public static bool operator !=(Object x, Object y) => !(x == y);
-        public static implicit operator bool(Object o) => !IsNull(o);
 
         public static void Destroy(Object obj) => Engine.ScheduleDestroy(obj, 0f);
-        public static void Destroy(Object obj, float t) => Engine.ScheduleDestroy(obj, t);
-        public static void DestroyImmediate(Object obj) => Engine.DestroyNow(obj);
-        public static void DestroyImmediate(Object obj, bool allowDestroyingAssets) => Engine.DestroyNow(obj);
-        public static void DontDestroyOnLoad(Object target) => Engine.DontDestroyOnLoad(target);
 
         /// <summary>Copy of a non-GameObject object for Instantiate (Material, Mesh... may override for deep state).</summary>
         protected internal virtual Object CloneForInstantiate() => (Object)MemberwiseClone();
 
         public static T Instantiate<T>(T original) where T : Object => (T)Cloner.Clone(original, null);
-        public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)Cloner.Clone(original, parent);
 
-        public static T FindObjectOfType<T>() where T : Object => FindObjectOfType<T>(false);
         public static T FindObjectOfType<T>(bool includeInactive) where T : Object
         {
             foreach (var o in Engine.FindAll(typeof(T), includeInactive)) return (T)o;
@@ -60,7 +53,6 @@ namespace UnityEngine
     public partial struct LayerMask
     {
         int m_Mask;
-        public int value { get => m_Mask; set => m_Mask = value; }
         public static implicit operator int(LayerMask mask) => mask.m_Mask;
         public static implicit operator LayerMask(int intVal) => new LayerMask { m_Mask = intVal };
     }

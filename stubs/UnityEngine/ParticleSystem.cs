@@ -8,9 +8,9 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public enum ParticleSystemSimulationSpace { Local = 0, World = 1, Custom = 2 }
+    public enum ParticleSystemSimulationSpace { Local = 0, Custom = 2 }
     public enum ParticleSystemStopBehavior { StopEmittingAndClear = 0, StopEmitting = 1 }
-    public enum ParticleSystemCurveMode { Constant = 0, Curve = 1, TwoCurves = 2, TwoConstants = 3 }
+    public enum ParticleSystemCurveMode { TwoConstants = 3 }
 
     public partial class ParticleSystemRenderer : Renderer { }
 
@@ -39,7 +39,6 @@ namespace UnityEngine
             public ParticleSystemCurveMode mode;
             public float constant, constantMin, constantMax;
             public MinMaxCurve(float constant) : this() { this.constant = constant; }
-            public MinMaxCurve(float min, float max) : this() { mode = ParticleSystemCurveMode.TwoConstants; constantMin = min; constantMax = max; }
             public static implicit operator MinMaxCurve(float constant) => new MinMaxCurve(constant);
             internal float Sample() => mode == ParticleSystemCurveMode.TwoConstants ? Random.Range(constantMin, constantMax) : constant;
         }
@@ -75,20 +74,15 @@ namespace UnityEngine
             public Color32 startColor { get => col; set { col = value; hasColor = true; } }
             public Vector3 rotation3D { get; set; }
             public float angularVelocity { get; set; }
-            public bool applyShapeToPosition { get; set; }
         }
 
         public partial struct MainModule
         {
             readonly ParticleSystem s;
             internal MainModule(ParticleSystem s) { this.s = s; }
-            public float duration { get => s.duration; set => s.duration = value; }
             public bool loop { get => s.loop; set => s.loop = value; }
             public bool playOnAwake { get => s.playOnAwake; set => s.playOnAwake = value; }
-            public MinMaxCurve startLifetime { get => s.startLifetime; set => s.startLifetime = value; }
             public MinMaxCurve startSpeed { get => s.startSpeed; set => s.startSpeed = value; }
-            public MinMaxCurve startSize { get => s.startSize; set => s.startSize = value; }
-            public MinMaxGradient startColor { get => s.startColor; set => s.startColor = value; }
             public ParticleSystemSimulationSpace simulationSpace { get => s.simulationSpace; set => s.simulationSpace = value; }
             public Transform customSimulationSpace { get => s.customSimulationSpace; set => s.customSimulationSpace = value; }
             public int maxParticles { get => s.maxParticles; set => s.maxParticles = value; }
@@ -98,7 +92,6 @@ namespace UnityEngine
         {
             readonly ParticleSystem s;
             internal EmissionModule(ParticleSystem s) { this.s = s; }
-            public bool enabled { get => s.emissionEnabled; set => s.emissionEnabled = value; }
             public MinMaxCurve rateOverTime { get => s.rateOverTime; set => s.rateOverTime = value; }
         }
 
@@ -108,8 +101,6 @@ namespace UnityEngine
             internal CollisionModule(ParticleSystem s) { this.s = s; }
             public bool enabled { get => s.collisionEnabled; set => s.collisionEnabled = value; }
             public bool sendCollisionMessages { get => s.sendCollisionMessages; set => s.sendCollisionMessages = value; }
-            public LayerMask collidesWith { get => s.collidesWith; set => s.collidesWith = value; }
-            public float lifetimeLoss { get => s.lifetimeLoss; set => s.lifetimeLoss = value; }
         }
 
         float duration = 5f;
@@ -136,9 +127,6 @@ namespace UnityEngine
 
         public bool isPlaying => playing && !paused;
         public bool isEmitting => playing && emitting && !paused;
-        public bool isPaused => paused;
-        public bool isStopped => !playing && !paused;
-        public float time => playTime;
         public int particleCount => particles.Length;
 
         void OnEnable() { if (playOnAwake) Play(false); }
@@ -168,7 +156,6 @@ namespace UnityEngine
             }
         }
 
-        public void Pause(bool withChildren = true) { foreach (var s in Family(withChildren)) s.paused = true; }
         public void Clear(bool withChildren = true) { foreach (var s in Family(withChildren)) s.particles = new Particle[0]; }
 
         public void Emit(int count)

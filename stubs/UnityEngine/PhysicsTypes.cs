@@ -6,8 +6,6 @@ namespace UnityEngine
 {
     public enum ForceMode { Force = 0, Impulse = 1, VelocityChange = 2, Acceleration = 5 }
     public enum QueryTriggerInteraction { UseGlobal = 0, Ignore = 1, Collide = 2 }
-    public enum RigidbodyInterpolation { None = 0, Interpolate = 1, Extrapolate = 2 }
-    public enum CollisionDetectionMode { Discrete = 0, Continuous = 1, ContinuousDynamic = 2, ContinuousSpeculative = 3 }
     public enum PhysicMaterialCombine { Average = 0, Multiply = 1, Minimum = 2, Maximum = 3 }
 
     [Flags]
@@ -15,7 +13,7 @@ namespace UnityEngine
     {
         None = 0, FreezePositionX = 2, FreezePositionY = 4, FreezePositionZ = 8,
         FreezeRotationX = 16, FreezeRotationY = 32, FreezeRotationZ = 64,
-        FreezePosition = 14, FreezeRotation = 112, FreezeAll = 126
+        FreezeRotation = 112, FreezeAll = 126
     }
 
     public partial struct RaycastHit
@@ -27,7 +25,6 @@ namespace UnityEngine
         // -1 unless the hit collider is a MeshCollider with a mesh.
         public int triangleIndex { get; internal set; }
         public Transform transform => collider != null ? collider.transform : null;
-        public Rigidbody rigidbody => collider != null ? collider.attachedRigidbody : null;
     }
 
     public partial struct ContactPoint
@@ -45,11 +42,7 @@ namespace UnityEngine
     {
         public Collider collider { get; internal set; }
         public Rigidbody rigidbody { get; internal set; }
-        public GameObject gameObject => collider != null ? collider.gameObject : null;
-        public Transform transform => collider != null ? collider.transform : null;
         public ContactPoint[] contacts { get; internal set; } = Array.Empty<ContactPoint>();
-        public int contactCount => contacts.Length;
-        public ContactPoint GetContact(int index) => contacts[index];
         public Vector3 impulse { get; internal set; }
         public Vector3 relativeVelocity { get; internal set; }
     }
@@ -62,7 +55,6 @@ namespace UnityEngine
         public PhysicMaterialCombine frictionCombine = PhysicMaterialCombine.Average;
         public PhysicMaterialCombine bounceCombine = PhysicMaterialCombine.Average;
 
-        public PhysicMaterial() { }
         public PhysicMaterial(string name) { this.name = name; }
 
         // Unity's rule: the combine mode with the higher priority (Average < Minimum < Multiply < Maximum) wins.

@@ -2,12 +2,6 @@
 // nothing is drawn; renderers keep their materials (material/materials copy the shared ones once per renderer,
 // as Unity does), skinned renderers keep blend shape weights, meshes keep their arrays (reads return copies).
 using System.Collections.Generic;
-using UnityEngine.Rendering;
-
-namespace UnityEngine.Rendering
-{
-    public enum ShadowCastingMode { Off, On, TwoSided, ShadowsOnly }
-}
 
 namespace UnityEngine
 {
@@ -15,7 +9,6 @@ namespace UnityEngine
     {
         Material[] mats = new Material[0]; // replaced, never changed in place
         public bool enabled = true;
-        public ShadowCastingMode shadowCastingMode = ShadowCastingMode.On;
 
         public Material sharedMaterial
         {
@@ -45,40 +38,13 @@ namespace UnityEngine
             m[i] = new Material(mats[i]) { name = mats[i].name + " (Instance)", owner = this };
             mats = m;
         }
-
-        internal virtual Mesh BoundsMesh => null;
-
-        // World-space box around the mesh's local bounds (a point at the transform without a mesh).
-        public Bounds bounds
-        {
-            get
-            {
-                var mesh = BoundsMesh;
-                if (mesh == null) return new Bounds(transform.position, Vector3.zero);
-                Bounds b = mesh.bounds;
-                Vector3 min = Vector3.positiveInfinity, max = Vector3.negativeInfinity;
-                for (int i = 0; i < 8; i++)
-                {
-                    var c = b.center + Vector3.Scale(b.extents, new Vector3((i & 1) == 0 ? -1 : 1, (i & 2) == 0 ? -1 : 1, (i & 4) == 0 ? -1 : 1));
-                    var w = transform.TransformPoint(c);
-                    min = Vector3.Min(min, w);
-                    max = Vector3.Max(max, w);
-                }
-                return new Bounds((min + max) * 0.5f, max - min);
-            }
-        }
     }
 
-    public partial class MeshRenderer : Renderer
-    {
-        internal override Mesh BoundsMesh { get { var f = GetComponent<MeshFilter>(); return f != null ? f.sharedMesh : null; } }
-    }
+    public partial class MeshRenderer : Renderer { }
 
     public partial class SkinnedMeshRenderer : Renderer
     {
         float[] weights = new float[0]; // replaced, never changed in place
-        public Mesh sharedMesh;
-        internal override Mesh BoundsMesh => sharedMesh;
 
         public void SetBlendShapeWeight(int index, float value)
         {
@@ -100,12 +66,9 @@ namespace UnityEngine
         internal MeshFilter owner; // the filter that made this copy through MeshFilter.mesh
         public Bounds bounds;
 
-        public int vertexCount => verts.Length;
         public Vector3[] vertices { get => (Vector3[])verts.Clone(); set { verts = Copy(value); RecalculateBounds(); } }
         public int[] triangles { get => (int[])tris.Clone(); set => tris = value == null ? new int[0] : (int[])value.Clone(); }
         public Color[] colors { get => (Color[])cols.Clone(); set { if (Fits(value, "colors")) cols = Copy(value); } }
-        public Vector3[] normals { get => (Vector3[])norms.Clone(); set { if (Fits(value, "normals")) norms = Copy(value); } }
-        public Vector2[] uv { get => (Vector2[])uvs.Clone(); set { if (Fits(value, "uv")) uvs = Copy(value); } }
 
         static T[] Copy<T>(T[] a) => a == null ? new T[0] : (T[])a.Clone();
 
@@ -137,8 +100,6 @@ namespace UnityEngine
             for (int i = 0; i < n.Length; i++) n[i] = n[i].normalized;
             norms = n;
         }
-
-        public void MarkDynamic() { }
 
         internal Mesh CopyFor(MeshFilter filter) => new Mesh
         {

@@ -26,15 +26,11 @@ namespace UnityEngine
         public bool isKinematic { get; set; }
         public RigidbodyConstraints constraints { get; set; }
         public float maxAngularVelocity { get; set; } = 7f;
-        public RigidbodyInterpolation interpolation { get; set; }
-        public CollisionDetectionMode collisionDetectionMode { get; set; }
         public Vector3 centerOfMass { get; set; }
         public Vector3 worldCenterOfMass => transform.TransformPoint(centerOfMass);
 
         public Vector3 position { get => transform.position; set => transform.position = value; }
         public Quaternion rotation { get => transform.rotation; set => transform.rotation = value; }
-        public void MovePosition(Vector3 p) => movePosition = p;
-        public void MoveRotation(Quaternion q) => moveRotation = q;
 
         public void AddForce(Vector3 force, ForceMode mode = ForceMode.Force) =>
             Accumulate(ref linAcc, ref linDv, IsMassMode(mode) ? force / _mass : force, mode);
@@ -48,10 +44,6 @@ namespace UnityEngine
             AddTorque(Vector3.Cross(position - worldCenterOfMass, force), mode);
         }
         public Vector3 GetPointVelocity(Vector3 worldPoint) => v + Vector3.Cross(w, worldPoint - worldCenterOfMass);
-
-        public void Sleep() { sleeping = true; v = w = Vector3.zero; }
-        public void WakeUp() => sleeping = false;
-        public bool IsSleeping() => sleeping;
 
         static bool IsMassMode(ForceMode m) => m == ForceMode.Force || m == ForceMode.Impulse;
         void Accumulate(ref Vector3 perSecond, ref Vector3 instant, Vector3 value, ForceMode mode)

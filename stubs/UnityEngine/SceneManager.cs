@@ -25,8 +25,6 @@ namespace UnityEngine.SceneManagement
         public int handle => m_Record?.handle ?? 0;
         public string name => m_Record?.name;
         public int buildIndex => m_Record?.buildIndex ?? -1;
-        public bool isLoaded => m_Record != null && m_Record.isLoaded;
-        public bool IsValid() => m_Record != null;
         public GameObject[] GetRootGameObjects()
         {
             var list = new List<GameObject>();
@@ -38,21 +36,11 @@ namespace UnityEngine.SceneManagement
         public bool Equals(Scene other) => m_Record == other.m_Record;
         public override bool Equals(object other) => other is Scene s && Equals(s);
         public override int GetHashCode() => handle;
-        public static bool operator ==(Scene a, Scene b) => a.m_Record == b.m_Record;
-        public static bool operator !=(Scene a, Scene b) => a.m_Record != b.m_Record;
     }
 
     public static partial class SceneManager
     {
-        public static int sceneCount => Engine.s_Scenes.Count;
         public static Scene GetActiveScene() => new Scene(Engine.s_ActiveScene);
-        public static bool SetActiveScene(Scene scene)
-        {
-            if (scene.m_Record == null || !scene.m_Record.isLoaded || !Engine.s_Scenes.Contains(scene.m_Record)) return false;
-            Engine.s_ActiveScene = scene.m_Record;
-            return true;
-        }
-        public static Scene GetSceneAt(int index) => new Scene(Engine.s_Scenes[index]);
         public static Scene GetSceneByName(string name)
         {
             foreach (var r in Engine.s_Scenes) if (r.name == name) return new Scene(r);
@@ -82,7 +70,6 @@ namespace UnityEngine
         bool m_Allow = true;
 
         public bool isDone => m_Done;
-        public float progress => m_Done ? 1f : 0.9f;
         public bool allowSceneActivation
         {
             get => m_Allow;

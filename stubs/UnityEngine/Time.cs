@@ -5,14 +5,14 @@ namespace UnityEngine
     public static partial class Time
     {
         internal static double s_Time, s_Unscaled, s_FixedTime, s_FixedUnscaled;
-        internal static float s_DeltaTime, s_UnscaledDeltaTime;
+        internal static float s_DeltaTime;
         internal static bool s_InFixedStep;
         static float s_TimeScale = 1f, s_FixedDeltaTime = 0.02f, s_MaximumDeltaTime = 1f / 3f;
 
         internal static void Reset()
         {
             s_Time = s_Unscaled = s_FixedTime = s_FixedUnscaled = 0;
-            s_DeltaTime = s_UnscaledDeltaTime = 0f;
+            s_DeltaTime = 0f;
             s_InFixedStep = false;
             s_TimeScale = 1f; s_FixedDeltaTime = 0.02f; s_MaximumDeltaTime = 1f / 3f;
             frameCount = 0;
@@ -22,13 +22,10 @@ namespace UnityEngine
         public static float fixedDeltaTime { get => s_FixedDeltaTime; set => s_FixedDeltaTime = Mathf.Max(0.0001f, value); }
         public static float maximumDeltaTime { get => s_MaximumDeltaTime; set => s_MaximumDeltaTime = Mathf.Max(0f, value); }
         public static float deltaTime => s_InFixedStep ? s_FixedDeltaTime : s_DeltaTime;
-        public static float unscaledDeltaTime => s_InFixedStep ? fixedUnscaledDeltaTime : s_UnscaledDeltaTime;
         public static float fixedUnscaledDeltaTime => s_TimeScale > 0f ? s_FixedDeltaTime / s_TimeScale : s_FixedDeltaTime;
-        public static float time => (float)(s_InFixedStep ? s_FixedTime : s_Time);
         internal static double timeAsDouble => s_InFixedStep ? s_FixedTime : s_Time;
         public static float unscaledTime => (float)(s_InFixedStep ? s_FixedUnscaled : s_Unscaled);
         public static float fixedTime => (float)s_FixedTime;
-        public static float realtimeSinceStartup => (float)s_Unscaled;
         public static int frameCount { get; internal set; }
     }
 }

@@ -30,7 +30,6 @@ namespace UnityEngine
             get => m_Parent is null ? m_LocalRotation : m_Parent.rotation * m_LocalRotation;
             set => localRotation = m_Parent is null ? value : Quaternion.Inverse(m_Parent.rotation) * value;
         }
-        public Vector3 eulerAngles { get => rotation.eulerAngles; set => rotation = Quaternion.Euler(value); }
         public Vector3 lossyScale => m_Parent is null ? m_LocalScale : Vector3.Scale(m_Parent.lossyScale, m_LocalScale);
 
         public Vector3 forward { get => rotation * Vector3.forward; set => rotation = Quaternion.LookRotation(value); }
@@ -56,7 +55,6 @@ namespace UnityEngine
         public Transform root { get { var t = this; while (t.m_Parent is not null) t = t.m_Parent; return t; } }
         public int childCount => m_Children.Count;
         public Transform GetChild(int index) => m_Children[index];
-        public void SetParent(Transform p) => SetParent(p, true);
         public void SetParent(Transform p, bool worldPositionStays)
         {
             if (p is not null && p.m_Destroyed) p = null;

@@ -117,7 +117,7 @@ namespace Unity.Services.CloudSave.Models
 
     public partial class FieldFilter
     {
-        public enum OpOptions { EQ, NE, LT, LE, GT, GE }
+        public enum OpOptions { EQ, NE, LT, LE, GT }
 
         public FieldFilter(string key, object value, OpOptions op, bool asc)
         {
@@ -184,14 +184,12 @@ namespace Unity.Services.CloudSave.Models.Data.Player
 
     public partial class SaveOptions
     {
-        public SaveOptions() { }
         public SaveOptions(PublicWriteAccessClassOptions options) { AccessClass = PlayerDataService.Public; }
         internal string AccessClass { get; }
     }
 
     public partial class LoadOptions
     {
-        public LoadOptions() { }
         public LoadOptions(PublicReadAccessClassOptions options)
         {
             AccessClass = PlayerDataService.Public;

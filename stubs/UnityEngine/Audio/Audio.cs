@@ -1,9 +1,8 @@
-// Stand-in for UnityEngine's AudioSource, AudioClip, AudioListener and UnityEngine.Audio's AudioMixer and
-// AudioMixerGroup (Unity is not here): nothing is heard; sources keep their state and play on unscaled time
+// Stand-in for UnityEngine's AudioSource, AudioClip, AudioListener and UnityEngine.Audio's AudioMixer
+// (Unity is not here): nothing is heard; sources keep their state and play on unscaled time
 // (isPlaying turns false once a non-looping clip's length has passed), mixers keep their exposed floats.
 // Hosts/tests read AudioSource.lastOneShot / oneShotCount for PlayOneShot, and AudioMixer.GetFloat.
 using System.Collections.Generic;
-using UnityEngine.Audio;
 
 namespace UnityEngine.Audio
 {
@@ -12,11 +11,6 @@ namespace UnityEngine.Audio
         readonly Dictionary<string, float> floats = new Dictionary<string, float>();
         public bool SetFloat(string name, float value) { floats[name] = value; return true; }
         public bool GetFloat(string name, out float value) => floats.TryGetValue(name, out value);
-    }
-
-    public partial class AudioMixerGroup : Object
-    {
-        public AudioMixer audioMixer;
     }
 }
 
@@ -33,19 +27,14 @@ namespace UnityEngine
             new AudioClip { name = name, samples = lengthSamples, channels = channels, frequency = frequency };
     }
 
-    public partial class AudioListener : Behaviour
-    {
-        public static float volume = 1f;
-        public static bool pause;
-    }
+    public partial class AudioListener : Behaviour { }
 
     // A MonoBehaviour here so that playOnAwake and disabling work through OnEnable/OnDisable.
     public partial class AudioSource : MonoBehaviour
     {
         public AudioClip clip;
-        public float volume = 1f, spatialBlend;
-        public bool loop, mute, playOnAwake = true;
-        public AudioMixerGroup outputAudioMixerGroup;
+        public float volume = 1f;
+        public bool loop, playOnAwake = true;
         public AudioClip lastOneShot { get; private set; }
         public float lastOneShotVolume { get; private set; }
         public int oneShotCount { get; private set; }
@@ -54,9 +43,6 @@ namespace UnityEngine
         float pos, syncAt, pitchValue = 1f; // position (s) at unscaled time syncAt
 
         float Elapsed => pos + (playing && !paused ? (Time.unscaledTime - syncAt) * pitchValue : 0f);
-        void Sync() { pos = Elapsed; syncAt = Time.unscaledTime; }
-
-        public float pitch { get => pitchValue; set { Sync(); pitchValue = value; } }
 
         public bool isPlaying
         {
@@ -90,8 +76,6 @@ namespace UnityEngine
         }
 
         public void Stop() { playing = paused = seeked = false; pos = 0f; }
-        public void Pause() { if (playing && !paused) { Sync(); paused = true; } }
-        public void UnPause() { if (paused) { paused = false; syncAt = Time.unscaledTime; } }
 
         public void PlayOneShot(AudioClip clip, float volumeScale = 1f)
         {

@@ -19,7 +19,6 @@ namespace UnityEngine.Playables
             state = PlayState.Playing;
             played?.Invoke(this);
         }
-        public void Pause() => state = PlayState.Paused;
         public void Stop()
         {
             bool active = state == PlayState.Playing || time > 0.0;
