@@ -11,15 +11,7 @@ public abstract class Flight : Play
     {
         StartPlaying();
         Run("press Transform", "frames 1");
-        Aim(at, velocity);
-    }
-
-    /// <summary>Puts the plane at a spot, wings level, heading along its velocity.</summary>
-    protected static void Aim(Vector3 at, Vector3 velocity)
-    {
-        Place(at, velocity);
-        Player.rb.rotation = Quaternion.LookRotation(velocity);
-        Player.rb.angularVelocity = Vector3.zero;
+        PlaceFlying(at, velocity);
     }
 }
 
@@ -73,7 +65,7 @@ public class PlaneFlightTests : Flight
         Run("wait 0.5");
         float light = Sky.y - Player.rb.position.y;
         UpgradeManager.Instance.planeWeightUpgradeMult = 1f;
-        Aim(Sky, new Vector3(0f, 0f, 30f));
+        PlaceFlying(Sky, new Vector3(0f, 0f, 30f));
         Run("wait 0.5");
         Assert.True(Sky.y - Player.rb.position.y > light + 0.5f);
     }
@@ -97,7 +89,7 @@ public class PlaneFlightTests : Flight
         Assert.Equal(0f, slots[0]); // high above the ground nothing charges
         for (int i = 0; i < 7; i++) // 3.5 s within 6 units of the ground
         {
-            Aim(new Vector3(0f, 4f, 1320f), new Vector3(0f, 0f, 40f));
+            PlaceFlying(new Vector3(0f, 4f, 1320f), new Vector3(0f, 0f, 40f));
             Run("wait 0.5");
         }
         Assert.Equal(1f, slots[0]);
