@@ -9,7 +9,8 @@ public static partial class SceneBuilder
 {
     // Unity keeps a profile or material used by several scenes as one asset: here one instance per name until
     // Engine.Reset. Names used: "World01Profile", "World01ProfileLow", "World02Profile", "World02ProfileLow"
-    // (SceneData.sceneProfile and QualityManager's world profiles), "Sand" (World02's ground, QualityManager.sandMat).
+    // (SceneData.sceneProfile and QualityManager's world profiles), "Sand" (World02's ground, QualityManager.sandMat),
+    // "World01PlayerPlane" (MainMenu's SceneData.playerPlaneMat and the wing trails).
     static class SharedStore
     {
         internal static readonly Dictionary<string, UnityEngine.Object> items = new Dictionary<string, UnityEngine.Object>();
@@ -28,6 +29,19 @@ public static partial class SceneBuilder
     public static PostProcessProfile SharedProfile(string name) => Shared(name, () => new PostProcessProfile());
 
     public static Material SharedMaterial(string name) => Shared(name, () => Material(name));
+
+    // A paper the plane wears, with the wobble settings its shader and the wing trails (CustomTrailVertexPlane) read;
+    // the flight writes _DisplacementSpeed and _DisplacementLerp to the one the plane wears.
+    public static Material PlanePaperMaterial(string name) => Shared(name, () =>
+    {
+        var m = Material(name);
+        m.SetFloat("_DisplacementFrequency", 2f);
+        m.SetFloat("_DisplacementStrength", 0.05f);
+        m.SetFloat("_DisplacementSpeed", 0f);
+        m.SetFloat("_DisplacementLerp", 0f);
+        m.SetFloat("_UpliftLerp", 0f);
+        return m;
+    });
 
     // A trigger zone on layer 2 (Ignore Raycast), so the ground and altitude rays of the player pass through it.
     public static GameObject Zone(string name, Transform parent, Vector3 center, Vector3 size)

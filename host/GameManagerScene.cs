@@ -242,7 +242,6 @@ public static class GameManagerScene
         sound.highWind = Source("HighWind", go.transform, Clip("HighWind", 10f), 0f);
         sound.planeBelow = Source("PlaneBelow", go.transform, Clip("PlaneBelow", 5f), 0f);
         sound.ballRoll = Source("BallRollLoop", go.transform, Clip("BallRollLoop", 5f), 0f);
-        sound.planeBelow.playOnAwake = sound.ballRoll.playOnAwake = false;
     }
 
     static AudioSource Source(string name, Transform parent, AudioClip clip, float volume)

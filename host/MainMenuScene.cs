@@ -110,8 +110,18 @@ public static class MainMenuScene
         data.sceneRoot = root;
         data.sceneDataHolder = dataGo;
         data.skybox = Material("World01Sky");
+        // The scene's own lighting settings, saved with the scene in Unity, hold the same values (SetFirstScene copies
+        // none of them); the switch to World02 blends from them.
+        RenderSettings.fog = data.useFog;
+        RenderSettings.fogStartDistance = data.fogStart;
+        RenderSettings.fogEndDistance = data.fogEnd;
+        RenderSettings.fogColor = data.fogColor;
+        RenderSettings.ambientSkyColor = data.skyColor;
+        RenderSettings.ambientEquatorColor = data.equatorColor;
+        RenderSettings.ambientGroundColor = data.groundColor;
+        RenderSettings.skybox = data.skybox;
         data.playerBallMat = Material("World01PlayerBall");
-        data.playerPlaneMat = Material("World01PlayerPlane");
+        data.playerPlaneMat = PlanePaperMaterial("World01PlayerPlane");
         data.effectsToBall = new List<ParticleSystem> { Particles("BallSpeedEffect", root.transform) };
         data.effectsToPlane = new List<ParticleSystem> { Particles("PlaneWindEffect", root.transform) };
         data.groundToBall = new List<ParticleSystem> { Particles("BallGroundDust", root.transform) };

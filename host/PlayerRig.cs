@@ -65,12 +65,7 @@ public class PlayerRig
         var planeGO = Object("Plane", player.transform);
         var fakePlane = Object("FakePlane", planeGO.transform);
         fakePlane.transform.localRotation = Quaternion.Euler(0f, -180f, 0f);
-        var planeMat = Material("PlanePaper");
-        planeMat.SetFloat("_DisplacementFrequency", 2f);
-        planeMat.SetFloat("_DisplacementStrength", 0.05f);
-        planeMat.SetFloat("_DisplacementSpeed", 0f);
-        planeMat.SetFloat("_DisplacementLerp", 0f);
-        planeMat.SetFloat("_UpliftLerp", 0f);
+        var planeMat = PlanePaperMaterial("PlanePaper");
         templates.planeTemplates = new List<GameObject>();
         templates.paperTypes = new List<Material>();
         var planeMeshes = new List<SkinnedMeshRenderer>();
@@ -89,7 +84,8 @@ public class PlayerRig
         shapeKey.upgradePartsMesh = planeMeshes.GetRange(1, planeMeshes.Count - 1);
         shapeKey.planeAnimator = Add<Animator>(templates.planeTemplates[0]);
 
-        // Wing-tip trail points that follow the plane's bones with the paper's wobble.
+        // Wing-tip trail points that follow the plane's bones with the wobble of the paper the plane wears: the first
+        // world's (SceneTransitionManager.SetFirstScene dresses the plane in MainMenu's SceneData.playerPlaneMat).
         foreach (var side in new[] { -1f, 1f })
         {
             string s = side < 0 ? "Left" : "Right";
@@ -98,7 +94,7 @@ public class PlayerRig
             var point = Object("WingTip" + s, planeGO.transform);
             point.transform.localPosition = new Vector3(0.45f * side, 0f, -0.3f);
             var trail = Add<CustomTrailVertexPlane>(Object("Trail" + s, planeGO.transform));
-            trail.planeMat = planeMat;
+            trail.planeMat = PlanePaperMaterial("World01PlayerPlane");
             trail.customPos = point.transform;
             trail.boneTr = bone.transform;
             trail.refTr = templates.planeTemplates[0].transform;

@@ -55,7 +55,7 @@ public static class World02Scene
         data.sceneDataHolder = dataGo;
         data.skybox = Material("World02Sky");
         data.playerBallMat = Material("World02PlayerBall");
-        data.playerPlaneMat = Material("World02PlayerPlane");
+        data.playerPlaneMat = PlanePaperMaterial("World02PlayerPlane");
         data.effectsToBall = new List<ParticleSystem> { Particles("World02BallEffect", content.transform) };
         data.effectsToPlane = new List<ParticleSystem> { Particles("World02PlaneEffect", content.transform) };
         data.groundToBall = new List<ParticleSystem> { Particles("World02BallGroundEffect", content.transform) };

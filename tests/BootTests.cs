@@ -29,6 +29,9 @@ public class BootTests : Play
         Assert.Same(data.camGO.GetComponent<PaintPostProcess>().paintPost, paint.paintPost);
         Assert.Same(paint, data.postLists[0]);
         Assert.Equal(data.shadowDrawDistance, QualitySettings.shadowDistance);
+        Assert.True(RenderSettings.fog);
+        Assert.Equal(data.fogEnd, RenderSettings.fogEndDistance);
+        Assert.Same(data.skybox, RenderSettings.skybox);
         Assert.StartsWith(data.playerBallMat.name, Player.mRBall.sharedMaterial.name);
         var effects = ParticleEffectManager.Instance;
         Assert.Contains(data.effectsToBall[0], effects.particlesEffectBall);

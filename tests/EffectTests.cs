@@ -54,6 +54,7 @@ public class EffectTests : Play
         Assert.Equal(paint._weight, paint.paintPost.GetFloat("_weight"));
         var trail = Find("TrailLeft").GetComponent<CustomTrailVertexPlane>();
         Assert.Equal(trail.customPos.position, trail.transform.position);
+        Assert.Same(Player.mRPlane.sharedMaterial, trail.planeMat); // the trails wobble with the paper the plane wears
 
         cloudCam.gameObject.AddComponent<PaintPostProcess>();
         Run("wait 5.1");

@@ -10,6 +10,8 @@ public class SoundTests : Play
     public void Sound()
     {
         StartPlaying();
+        Run("hold VerticalMovement 1", "wait 1", "release VerticalMovement");
+        Assert.True(Sm.ballRoll.isPlaying && Sm.ballRoll.volume > 0.1f, "a rolling ball is heard");
         Run("press Jump", "wait 0.1");
         Assert.Contains(Sm.playerAss.lastOneShot, Sm.playerSC.ballJump);
         Run("press Transform", "frames 1");
