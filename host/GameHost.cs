@@ -1,6 +1,7 @@
 // The Unity player's part: boots the registered scenes, runs frames and plays an input script, one command a line:
 //   wait SECONDS | frames N | press ACTION | hold ACTION [VALUE] | release ACTION | key KEYCODE | type TEXT |
-//   click NAME | select NAME INDEX | hover NAME|none | controller mouse|keyboard|joystick | focus on|off | screen
+//   click NAME | select NAME INDEX | hover NAME|none | enable NAME [COMPONENT] | disable NAME [COMPONENT] |
+//   controller mouse|keyboard|joystick | focus on|off | screen
 // `screen` prints what a player would see, one item a line (text:, button:, camera:, cursor:, state:, player:, timeScale:).
 using System;
 using System.Collections.Generic;
@@ -114,6 +115,7 @@ public static class GameHost
                         Frames(1);
                         break;
                     }
+                case "enable": case "disable": Tick(args, cmd == "enable", output); break;
                 case "controller":
                     ReInput.HostSetController(arg == "joystick" ? ControllerType.Joystick
                         : arg == "keyboard" ? ControllerType.Keyboard : ControllerType.Mouse);
@@ -140,6 +142,19 @@ public static class GameHost
         var pad = NonNativeKeyboard.Instance;
         if (pad != null && pad.isActiveAndEnabled) { pad.AppendValue(text); return; }
         output.WriteLine("error: no input field selected");
+    }
+
+    /// <summary>Ticks an object (active) or one of its components (enabled) on or off, as one does in the Unity editor.</summary>
+    static void Tick(string[] args, bool on, TextWriter output)
+    {
+        GameObject go = null;
+        foreach (var t in Object.FindObjectsOfType<Transform>(true))
+            if (t.gameObject.name == args[0]) { go = t.gameObject; break; }
+        if (go == null) { output.WriteLine("error: no object " + args[0]); return; }
+        if (args.Length == 1) { go.SetActive(on); return; }
+        foreach (var b in go.GetComponents<Behaviour>())
+            if (b.GetType().Name == args[1]) { b.enabled = on; return; }
+        output.WriteLine("error: no component " + args[1] + " on " + args[0]);
     }
 
     /// <summary>The component T on an active object of that name (for buttons, the usable one first).</summary>

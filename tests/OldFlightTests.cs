@@ -9,8 +9,7 @@ public class OldFlightTests : Flight
     void FlyOld()
     {
         Fly(Sky, new Vector3(0f, 0f, 30f));
-        Player.pMPlane.enabled = false;
-        Old.enabled = true;
+        Run("disable Player PlayerMovementPlane", "enable Player PlayerMovementPlaneOld");
     }
 
     [Fact]
@@ -46,8 +45,7 @@ public class OldFlightTests : Flight
     {
         StartPlaying();
         var aircraft = Object.FindObjectOfType<AirplaneController>(true);
-        aircraft.transform.root.gameObject.SetActive(true); // as a trigger would turn it on
-        Run("frames 2");
+        Run("enable AircraftDemo", "frames 2");
         Assert.Contains("camera: CM VcamAircraft", Screen());
         Assert.Contains("text: V: 000 m/s / A: 0000 m / T: 0% / B: OFF", Screen());
         Run("key Space", "wait 2");
