@@ -1,7 +1,9 @@
 // Stand-in for the UnityPostEffecs painterly camera effect (its package part is not here; the
-// game's own parameter classes in src/UnityPostEffecs stay): PostEffects keeps its watercolour
-// parameters and copies the image through; DebugOptions holds the tuning values the parameter
-// classes read; the Inspector attributes they use.
+// game's own parameter classes in src/UnityPostEffecs stay, compiled beside this file): nothing
+// is drawn, but while enabled, each rendered frame, PostEffects fills those classes from the
+// parameter collections it holds, as the effect does, then copies the image through;
+// DebugOptions holds the tuning values the parameter classes read; the Inspector attributes
+// they use.
 using System;
 using UnityEngine;
 
@@ -29,8 +31,27 @@ namespace UnityPostEffecs
     public partial class PostEffects : MonoBehaviour
     {
         public InsWCR WCRParameters = new InsWCR();
+        public InsAKF AKFParameters = new InsAKF();
+        public InsOutline OutlineParameters = new InsOutline();
+        public DebugOptions Options = new DebugOptions();
 
-        void OnRenderImage(RenderTexture source, RenderTexture destination) => Graphics.Blit(source, destination);
+        public readonly AKF AKF = new AKF();
+        public readonly GBlur GBlur = new GBlur();
+        public readonly LIC LIC = new LIC();
+        public readonly FNoise FNoise = new FNoise();
+        public readonly Outline Outline = new Outline();
+        public readonly Sharpen Sharpen = new Sharpen();
+
+        void OnRenderImage(RenderTexture source, RenderTexture destination)
+        {
+            AKF.Set(AKFParameters);
+            GBlur.Set(Options.GBlurParameters);
+            LIC.Set(Options);
+            FNoise.Set(Options.FNoiseParameters);
+            Outline.Set(OutlineParameters);
+            Sharpen.Set(Options.SharpenParameters);
+            Graphics.Blit(source, destination);
+        }
     }
 
     [Serializable]
@@ -38,6 +59,9 @@ namespace UnityPostEffecs
     {
         public float LICScale = 1f;
         public float LICSigma = 2f;
+        public InsFNoise FNoiseParameters = new InsFNoise();
+        public InsGBlur GBlurParameters = new InsGBlur();
+        public InsSharpen SharpenParameters = new InsSharpen();
 
         [Serializable]
         public partial class InsFNoise
