@@ -70,8 +70,8 @@ public class MeshPainter : MonoBehaviour
 
                 // Adds green to the original colour, so channels can exceed 1.
                 colorArray[index0] = Color.green + colorOrigin[index0];
-                colorArray[index1] = Color.green + colorOrigin[index0];
-                colorArray[index2] = Color.green + colorOrigin[index0];
+                colorArray[index1] = Color.green + colorOrigin[index1];
+                colorArray[index2] = Color.green + colorOrigin[index2];
             }
             newMesh.colors = colorArray;
             meshToCopy.mesh = newMesh;

@@ -18,6 +18,7 @@ public class PlaneSelectionManager : MonoBehaviour
     }
     void Start()
     {
+        SetPlaneBaseAttributes();
     }
 
     public void NextPlane()

@@ -30,6 +30,23 @@ public class EffectTests : Play
     }
 
     [Fact]
+    public void InkPaintsEachVertexFromItsOwnColour()
+    {
+        StartPlaying();
+        var painter = MeshPainter.Instance;
+        var origin = new Color[painter.ballMesh.vertices.Length];
+        for (int i = 0; i < origin.Length; i++) origin[i] = new Color(i % 7 / 7f, 1f, i % 3 / 3f);
+        painter.ballMesh.colors = origin;
+        painter.Start();
+        Place(new Vector3(0, 1, 510), new Vector3(0, 0, 5));
+        Run("wait 0.5");
+        var colors = Player.ballGO.GetComponent<MeshFilter>().sharedMesh.colors;
+        Assert.True(Painted() >= 3, "a whole triangle is painted");
+        for (int i = 0; i < colors.Length; i++)
+            Assert.Equal(colors[i].g > 1.5f ? Color.green + origin[i] : origin[i], colors[i]);
+    }
+
+    [Fact]
     public void StartupEffectsSetUpTheirObjects()
     {
         Run("frames 2");

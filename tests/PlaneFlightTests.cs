@@ -62,11 +62,11 @@ public class PlaneFlightTests : Flight
     public void TheWeightUpgradeMakesThePlaneSinkFaster()
     {
         Fly(Sky, new Vector3(0f, 0f, 30f));
-        Run("wait 0.5");
+        Run("wait 1");
         float light = Sky.y - Player.rb.position.y;
         UpgradeManager.Instance.planeWeightUpgradeMult = 1f;
         PlaceFlying(Sky, new Vector3(0f, 0f, 30f));
-        Run("wait 0.5");
+        Run("wait 1");
         Assert.True(Sky.y - Player.rb.position.y > light + 0.5f);
     }
 

@@ -23,10 +23,9 @@ public class UpgradeTests : Play
         Assert.Contains("text: Upgrades", shown);
         Assert.Contains("button: SpeedUpgrade", shown);
         Assert.Contains("state: Upgrade", shown);
-        float before = Upgrades.planeSpeedUpgradeMult;
-
         Run("click SpeedUpgrade");
-        Assert.True(Upgrades.planeSpeedUpgradeMult > before, "the speed upgrade raises the speed multiplier");
+        // The upgrade adds to the base speed of the plane chosen from the start.
+        Assert.Equal(UpgradeMenuScene.PlaneValues[0].x + 0.25f, Upgrades.planeSpeedUpgradeMult, 4);
 
         Run("press Cancel", "frames 1");
         string closed = Screen();
