@@ -3,8 +3,8 @@ using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// Timed gate run. Gates are passed in list order, each pass restarts the countdown, and a timeout
-/// fails the run and resets every gate.
+/// Timed gate run. Gates are passed in list order, each pass restarts the countdown, the end gate
+/// stops it, and a timeout fails the run and resets every gate.
 /// </summary>
 public class ChallengeParkour : MonoBehaviour
 {
@@ -36,8 +36,8 @@ public class ChallengeParkour : MonoBehaviour
   }
   Coroutine timerParkour;
   /// <summary>
-  /// Only one countdown runs. Each gate pass replaces the previous one with that gate's
-  /// timerToNext.
+  /// Only one countdown runs. Each gate pass before the end replaces the previous one with that
+  /// gate's timerToNext.
   /// </summary>
   public void NewTimer(float newTime)
   {
@@ -56,6 +56,15 @@ public class ChallengeParkour : MonoBehaviour
   public void SucceedChallenge()
   {
     airBezier.SetActive(false);
+    if (timerParkour != null)
+    {
+      StopCoroutine(timerParkour);
+    }
+  }
+
+  public bool IsNextGate(ChallengeParkourTrigger gate)
+  {
+    return indexGate < triggers.Count && triggers[indexGate] == gate;
   }
 
   public void GatePassed()

@@ -22,10 +22,11 @@ public class ChallengeParkourTrigger : MonoBehaviour
 
   private void OnTriggerEnter(Collider other)
   {
-    // Only colliders on layer 8 count. isActivated makes each gate fire once until ResetTrigger.
+    // Only colliders on layer 8 count, at the gate that is next in order. isActivated makes each
+    // gate fire once until ResetTrigger.
     if (other.gameObject.layer == 8)
     {
-      if (!isActivated)
+      if (!isActivated && challengeParkour.IsNextGate(this))
       {
         isActivated = true;
         ActivateTrigger();
@@ -49,8 +50,10 @@ public class ChallengeParkourTrigger : MonoBehaviour
     {
       challengeParkour.SucceedChallenge();
     }
-
-    challengeParkour.NewTimer(timerToNext);
+    else
+    {
+      challengeParkour.NewTimer(timerToNext);
+    }
     challengeParkour.GatePassed();
 
 

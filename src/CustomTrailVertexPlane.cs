@@ -57,7 +57,14 @@ public class CustomTrailVertexPlane : MonoBehaviour
         v.z += Mathf.Sin(localPos.z * frequency * displace * 1.212f + (-speed * 0.67f)) * strength * 0.5f * displace2;
         v.z += Mathf.Sin(localPos.z * frequency * displace * 0.25f + (-speed * 0.7f)) * strength * 0.2f * displace2;
         //applying
-        customPos.localPosition = v;
-        transform.position = customPos.position;
+        if (customPos != null)
+        {
+            customPos.localPosition = v;
+            transform.position = customPos.position;
+        }
+        else
+        {
+            transform.localPosition = v;
+        }
     }
 }

@@ -10,7 +10,7 @@ public class FlagPlayerBehavior : MonoBehaviour
     Vector3 colPos = Vector3.zero;
     Vector3 colUpPos = Vector3.zero;
     string oldFlagName,oldFlagUpName;
-    RedFlagPosition flagPosition;
+    RedFlagPosition flagPosition, flagUpPosition;
 
     PlayerState playerState;
     public float yOffset = 2f;
@@ -37,11 +37,11 @@ public class FlagPlayerBehavior : MonoBehaviour
             if (oldFlagUpName != hit.transform.name)
             {
                 oldFlagUpName = hit.transform.name;
-                flagPosition = hit.transform.gameObject.GetComponent<RedFlagPosition>();
+                flagUpPosition = hit.transform.gameObject.GetComponent<RedFlagPosition>();
             }
 
             // Assumes every hit object carries a RedFlagPosition.
-            Vector3 offset = flagPosition.CheckPosition(hit.point);
+            Vector3 offset = flagUpPosition.CheckPosition(hit.point);
 
             Vector3 hitPos = new Vector3(hit.point.x, hit.point.y + yOffset, hit.point.z);
             
@@ -62,7 +62,7 @@ public class FlagPlayerBehavior : MonoBehaviour
                 rb.AddForce(Vector3.down * 10f, ForceMode.VelocityChange);
             }
 
-            float yDifReal = flagPosition.CheckPosition(rb.position - offset).y;
+            float yDifReal = flagUpPosition.CheckPosition(rb.position - offset).y;
             Vector3 REALhitPosition = new Vector3(rb.position.x, yOffset + hit.point.y + yDifReal, rb.position.z);
             Debug.DrawLine(rb.position, REALhitPosition, Color.blue,0.1f);
         }

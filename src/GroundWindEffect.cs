@@ -125,8 +125,7 @@ public class GroundWindEffect : MonoBehaviour
             {
                 if (hitRight.transform.gameObject.layer == 4)
                 {
-                    // Reuses the cached waterPosition from the centre hit.
-                    hitRight.point = new Vector3(hitRight.point.x, hitRight.point.y + waterPosition.CheckPosition(hitRight.point).y, hitRight.point.z);
+                    hitRight.point = new Vector3(hitRight.point.x, hitRight.point.y + hitRight.transform.GetComponent<WaterPositionY>().CheckPosition(hitRight.point).y, hitRight.point.z);
                 }
                 particleGroundRight.transform.position = new Vector3(hitRight.point.x, hitRight.point.y + 0.5f, hitRight.point.z);
             }
@@ -141,7 +140,7 @@ public class GroundWindEffect : MonoBehaviour
             {
                 if (hitLeft.transform.gameObject.layer == 4)
                 {
-                    hitLeft.point = new Vector3(hitLeft.point.x, hitLeft.point.y + waterPosition.CheckPosition(hitLeft.point).y, hitLeft.point.z);
+                    hitLeft.point = new Vector3(hitLeft.point.x, hitLeft.point.y + hitLeft.transform.GetComponent<WaterPositionY>().CheckPosition(hitLeft.point).y, hitLeft.point.z);
                 }
                 particleGroundLeft.transform.position = new Vector3(hitLeft.point.x, hitLeft.point.y + 0.5f, hitLeft.point.z);
             }
@@ -188,7 +187,7 @@ public class GroundWindEffect : MonoBehaviour
 
             // Louder with speed (0.1 to 0.9 up to speed 50) and quieter with distance, silent at
             // about 6 units.
-            SoundManager.Instance.planeBelow.volume = Mathf.Lerp(Mathf.Lerp(0.1f, 0.9f, speedModif/ 50), 0, (hit.distance - 0.01f) / 6);
+            SoundManager.Instance.planeBelow.volume = Mathf.Lerp(Mathf.Lerp(0.1f, 0.9f, speedModif/ 50), 0, (lastHitDistance - 0.01f) / 6);
             middleEffectHolder.transform.position = (particleGroundRight.transform.position + particleGroundLeft.transform.position) / 2;
         }
         else

@@ -96,8 +96,7 @@ public class ParticleEffectManager : MonoBehaviour
     /// </summary>
     public void SetupParticles(List<ParticleSystem> particlesToBall, List<ParticleSystem> particlesToPlane, List<ParticleSystem> particlesGroundToBall, List<ParticleSystem> particlesGroundToPlane)
     {
-        // Checks only the ball list; sets whose ball list is empty are never cleared.
-        if (particlesEffectBall.Count != 0)
+        if (particlesEffectBall.Count != 0 || particlesEffectPlane.Count != 0 || particlesGroundBall.Count != 0 || particlesGroundPlane.Count != 0)
         {
             ClearParticles();
         }

@@ -301,9 +301,11 @@ public class PlayerManager : MonoBehaviour
         meshDeform.enabled = true;
         pMBoat.enabled = false;
         
-        // Points the plane along its current velocity. If the velocity is zero, the forward
-        // direction is undefined.
-        transform.forward = rb.velocity;
+        // Points the plane along its current velocity. At rest, as at spawn, it keeps its rotation.
+        if (rb.velocity != Vector3.zero)
+        {
+            transform.forward = rb.velocity;
+        }
         rb.angularVelocity = Vector3.zero;
 
         rb.angularDrag = 0;

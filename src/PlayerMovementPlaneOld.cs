@@ -555,6 +555,7 @@ public class PlayerMovementPlaneOld : MonoBehaviour
         DeDiveThePlane();
         diveLerp = 0;
         DiveReset = true;
+        YPotential = 0;
         PaperShapeKey.Instance.RewindRetract();
         ptsSpeed.ResetPsPos();
     }

@@ -44,7 +44,7 @@ public class RaycastAirFlow : MonoBehaviour
                 float casualY = waterPosition.CheckPosition(hit.point).y;
                 hit.point = new Vector3(hit.point.x, hit.point.y + casualY, hit.point.z);
 
-                hit.distance = Vector3.Distance(new Vector3(hit.point.x, hit.point.y + casualY, hit.point.z), transform.position);
+                hit.distance = Vector3.Distance(hit.point, transform.position);
             }
 
             // airForce is 1 at contact and 0.25 at full range. airForceRot stays 0 within 2 units.

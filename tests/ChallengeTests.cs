@@ -83,6 +83,23 @@ public class ChallengeTests : Play
         Assert.False(Running);
     }
 
+    [Fact]
+    public void GatesCountOnlyInOrderAndTheEndStopsTheCountdown()
+    {
+        StartPlaying();
+        Run("press Transform", "wait 0.3");
+        Gate(0);
+        Gate(2);
+        Assert.False(Challenge.noteReward.activeSelf, "a gate passed out of order does not count");
+        Assert.True(Highlighted(1));
+        Gate(1);
+        Gate(2);
+        Gate(3);
+        Land();
+        Run("wait " + (Challenge.triggers[3].timerToNext + 1f));
+        Assert.True(Challenge.noteReward.activeSelf, "a finished run is not failed afterwards");
+    }
+
     [Theory]
     [InlineData(50f, 0.75f)]
     [InlineData(70f, 0.4f)]

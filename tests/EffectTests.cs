@@ -79,6 +79,26 @@ public class EffectTests : Play
     }
 
     [Fact]
+    public void ATrailPointWithoutATargetOfItsOwnFollowsTheBone()
+    {
+        Run("frames 2");
+        var trail = Find("TrailLeft").GetComponent<CustomTrailVertexPlane>();
+        var point = new GameObject("TrailLeftTip");
+        point.transform.SetParent(trail.transform.parent, false);
+        point.transform.localPosition = trail.customPos.localPosition;
+        var free = point.AddComponent<CustomTrailVertexPlane>();
+        free.planeMat = trail.planeMat;
+        free.boneTr = trail.boneTr;
+        free.refTr = trail.refTr;
+        Run("frames 2");
+        float rest = point.transform.localPosition.y;
+        trail.boneTr.localPosition += new Vector3(0f, 0.2f, 0f);
+        Run("frames 2");
+        Assert.Empty(Errors);
+        Assert.True(point.transform.localPosition.y > rest + 0.15f);
+    }
+
+    [Fact]
     public void ZonesAndNearbyObjectsSetTheirEffects()
     {
         StartPlaying();

@@ -32,6 +32,20 @@ public class FlagTests : Play
     }
 
     [Fact]
+    public void AFlagOverheadLeavesTheFlagBelowInCharge()
+    {
+        StartPlaying();
+        Run("wait 1");
+        Place(new Vector3(0f, 3f, 920f), new Vector3(0f, 0f, 2f));
+        Run("wait 0.5");
+        var above = SceneBuilder.Box("FlagAbove", null, new Vector3(0f, 12f, 950f), new Vector3(20f, 2f, 100f), true, 19).gameObject;
+        above.AddComponent<RedFlagPosition>().flagMat = Find("Flag").GetComponent<RedFlagPosition>().flagMat;
+        Place(new Vector3(5f, 3f, 930f), new Vector3(0f, 0f, 2f));
+        Run("wait 1.5");
+        Assert.True(Player.rb.position.x < 4f, "pulled toward the spline of the flag below");
+    }
+
+    [Fact]
     public void APlaneOnTheFlagBecomesABallAfterHalfASecond()
     {
         StartPlaying();

@@ -31,6 +31,16 @@ public class FormTests : Flight
     }
 
     [Fact]
+    public void AtRestThePlaneKeepsItsPlacedHeading()
+    {
+        Run("frames 2");
+        Player.transform.rotation = Quaternion.Euler(0f, 90f, 0f);
+        Player.rb.velocity = Vector3.zero;
+        Player.TransformToPlane(0);
+        Assert.True(Player.transform.forward.x > 0.99f);
+    }
+
+    [Fact]
     public void BackToThePlaneIsRefusedWithin1_8SecondsAndWhileDrowning()
     {
         StartPlaying();

@@ -81,6 +81,51 @@ public class PlaneFlightTests : Flight
     }
 
     [Fact]
+    public void TheLowFlightSoundFadesWithHeightAndTheShoreSprays()
+    {
+        Fly(new Vector3(0f, 2f, 1320f), new Vector3(0f, 0f, 30f));
+        Run("frames 2");
+        float low = SoundManager.Instance.planeBelow.volume;
+        PlaceFlying(new Vector3(0f, 5f, 1320f), new Vector3(0f, 0f, 30f));
+        Run("frames 2");
+        Assert.True(SoundManager.Instance.planeBelow.volume < low * 0.5f, "quieter higher up");
+
+        // Over the shore toward the water basin: the centre ray hits ground, the wingtip rays water.
+        PlaceFlying(new Vector3(0f, 3f, 805f), new Vector3(0f, 0f, -30f));
+        Run("frames 3");
+        Assert.Empty(Errors);
+        Assert.True(GroundWindEffect.Instance.particleGroundRight.transform.position.z < 800f);
+    }
+
+    [Fact]
+    public void WavesHoldTheAirFlowAsGroundAtTheSameHeightDoes()
+    {
+        Fly(Sky, new Vector3(0f, 0f, 30f));
+        var pond = SceneBuilder.Box("Pond", null, new Vector3(500f, -5f, 0f), new Vector3(20f, 10f, 20f), true, 4).gameObject;
+        pond.SetActive(false);
+        pond.AddComponent<WaterPositionY>().waterMat = SceneBuilder.WaveMaterial("PondMaterial", 0.5f, 0f);
+        pond.SetActive(true);
+        float wave = pond.GetComponent<WaterPositionY>().CheckPosition(new Vector3(500f, 0f, 0f)).y;
+        Assert.True(Mathf.Abs(wave) > 0.1f);
+        SceneBuilder.Box("Bank", null, new Vector3(540f, wave - 5f, 0f), new Vector3(20f, 10f, 20f), false);
+        Rigidbody overWater = AirFlow(new Vector3(500f, 3f, 0f)), overGround = AirFlow(new Vector3(540f, 3f, 0f));
+        Run("frames 3");
+        Assert.True(overGround.velocity.magnitude > 1f);
+        Assert.InRange(overWater.velocity.y, overGround.velocity.y - 0.01f, overGround.velocity.y + 0.01f);
+    }
+
+    /// <summary>A light body whose only force is the air flow of a RaycastAirFlow on it.</summary>
+    static Rigidbody AirFlow(Vector3 at)
+    {
+        var go = SceneBuilder.Object("AirFlow", null, at);
+        var rb = go.AddComponent<Rigidbody>();
+        rb.useGravity = false;
+        rb.mass = 0.01f;
+        go.AddComponent<RaycastAirFlow>().rb = rb;
+        return rb;
+    }
+
+    [Fact]
     public void FlyingLowRechargesTheBoostAndJumpSpendsAFullSlot()
     {
         Fly(Sky, new Vector3(0f, 0f, 40f));
