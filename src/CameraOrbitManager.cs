@@ -160,6 +160,7 @@ public class CameraOrbitManager : MonoBehaviour
     currentStyle = orbitStyle;
     // Snapshot of the live values. It stays fixed as the blend's start point for the whole tween.
     GetCurrentParams();
+    orbitTween.Kill();
     // x runs 0 to 1 linearly. SetUpdate(true) uses unscaled time, so the blend still runs when
     // timeScale is 0. Note that Default returns to defaultOrbit*, which Update may have changed
     // since Start.

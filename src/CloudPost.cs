@@ -83,10 +83,9 @@ public class CloudPost : MonoBehaviour
                 }
                 else
                 {
-                    // Mathf.Lerp clamps, so at 20 units or more this is 0. At dist 5 the test
-                    // value is 0.375, but finalValue becomes 0.75. Once finalValue is 1, no later
-                    // cloud passes this test.
-                    if (Mathf.Lerp(0.5f, 0, dist / 20) > finalValue)
+                    // Mathf.Lerp clamps, so at 20 units or more this is 0; a nearer cloud gives a
+                    // higher value and wins. Once finalValue is 1, no later cloud passes this test.
+                    if (Mathf.Lerp(1, 0, dist / 20) > finalValue)
                     {
                         if (dist < 0.5f)
                         {

@@ -18,6 +18,7 @@ public class GamePause : MonoBehaviour
     /// </summary>
     public void PauseTheGame(float timeToPause = 0, float pauseValue = 0)
     {
+        timeTween.Kill();
         if (timeToPause == 0)
             Time.timeScale = 0;
         else
@@ -37,6 +38,7 @@ public class GamePause : MonoBehaviour
     /// </summary>
     public void PauseTheGameFromCustom(float timeToPause = 0, float pauseValue = 0, float fromValue = 1)
     {
+        timeTween.Kill();
         if (timeToPause == 0)
             Time.timeScale = 0;
         else

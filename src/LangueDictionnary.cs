@@ -100,7 +100,7 @@ public class LangueDictionnary
         {"Reset Progress", new List<string>() {"Reset Progress","Réinitialiser progression","Spielstand zurücksetzen","Borrar los datos","Сбросить прогресс","進行状況のリセット","重置进度"}},
         {"Camera assist", new List<string>() {"Camera assist","Aide caméra","Kameraassistent","Asistente de Cámara","камера помощь","カメラアシスト","摄影辅助"}},
 
-        {"Chapters", new List<string>() {"Chapters","Chapitres","Kameraassistent","Asistente de Cámara","камера помощь","カメラアシスト","摄影辅助"}},
+        {"Chapters", new List<string>() {"Chapters","Chapitres","Kapitel","Capítulos","Главы","チャプター","章节"}},
         {"Messages", new List<string>() {"Messages","Messages","Mitteilungen","Mensajes","Сообщения","メッセージ","消息"}},
         {"Keep Playing", new List<string>() {"Keep Playing","Continuer à jouer","Spielen","Jugar","Играть","プレイ","开始"}},
 

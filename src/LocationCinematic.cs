@@ -37,11 +37,12 @@ public class LocationCinematic : MonoBehaviour
         GameState.Instance.currentState = GameState.gameState.Playing;
     }
 
-    public void SetLocationCinematic(Transform newTarget)
+    public void SetLocationCinematic(Transform newTarget, string locationName)
     {
         // The state is set before the sequence starts and returns to Playing only when the last
         // tween completes.
         GameState.Instance.currentState = GameState.gameState.CinematicLocation;
+        textLocation.text = locationName;
         // The heading is captured once so the first tween can ease from where the camera was to
         // the landmark heading.
         float xOriginalValue = vcamPlane.m_XAxis.Value;

@@ -1,8 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// Fires only once per trigger instance; a set focus target takes precedence over the location
-/// name.
+/// Fires only once per trigger instance; with a focus target set, the camera also turns to it
+/// while the location name shows.
 /// </summary>
 public class LocationTrigger : MonoBehaviour
 {
@@ -13,7 +13,7 @@ public class LocationTrigger : MonoBehaviour
     {
         if (isUsed) return;
         if (targetToFocus != null)
-            LocationCinematic.Instance.SetLocationCinematic(targetToFocus);
+            LocationCinematic.Instance.SetLocationCinematic(targetToFocus, locationName);
         else
             LocationCinematic.Instance.SetLocationCinematicSimple(locationName);
         isUsed = true;

@@ -127,6 +127,10 @@ public class MainMenuManager : MonoBehaviour
         CGMainButtons.blocksRaycasts = true;
         UpgradeManager.Instance.HideUpgradeMenu();
         holder.gameObject.SetActive(true);        
+        holder.alpha = 1;
+        holder.interactable = true;
+        holder.blocksRaycasts = true;
+        isShown = true;
     }
 
     /// <summary>
@@ -293,7 +297,7 @@ public class MainMenuManager : MonoBehaviour
             return;
 
         // Start or Cancel first closes options; otherwise Start opens the pause menu and either
-        // button closes it, unless pausing is blocked.
+        // button closes it when it is shown, unless pausing is blocked.
         if (iM.GetStart() || iM.GetCancel())
         {
             if (isOptionShown)
@@ -304,7 +308,7 @@ public class MainMenuManager : MonoBehaviour
                     return;
                 if (!isShown && iM.GetStart())
                     ShowMenu();
-                else if (!isOptionShown)
+                else if (isShown && !isOptionShown)
                     HideMenu();
             }
         }            

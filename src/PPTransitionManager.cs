@@ -41,9 +41,10 @@ public class PPTransitionManager : MonoBehaviour
 
     void OnRenderImage(RenderTexture source, RenderTexture destination)
     {
-        // While hidden, the effect does no blit of its own.
+        // While hidden, the image passes through unchanged.
         if (!transitionGO.activeInHierarchy)
         {
+            Graphics.Blit(source, destination);
             return;
         }
 

@@ -324,7 +324,7 @@ public class SceneTransitionManager : MonoBehaviour
             {
                 Destroy(copyLight.GetComponent<PI.NGSS.NGSS_Directional>());
             }
-            Destroy(copyLight);
+            Destroy(copyLight.gameObject);
             for (int i = 0; i < copyDeleteLists.Count; i++)
             {
                 Destroy(copyDeleteLists[i]);

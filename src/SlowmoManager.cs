@@ -50,6 +50,7 @@ public class SlowmoManager : MonoBehaviour
     public void SlowTheGame(float timeToPause = 0f, float slowValue = 0f)
     {
         GetCurrentParams();
+        timeTween.Kill();
         // A zero duration freezes time at once, ignoring slowValue and leaving fixedDeltaTime
         // unchanged.
         if (timeToPause == 0f)
@@ -76,8 +77,8 @@ public class SlowmoManager : MonoBehaviour
         if (timeToResume == 0f)
         {
             Time.timeScale = 1;
-            // The instant path does not restore maximumDeltaTime.
             Time.fixedDeltaTime = 0.0167f;
+            Time.maximumDeltaTime = .3333333f;
             return;
         }
         timeTween = DOTween.To(x =>

@@ -74,13 +74,13 @@ public class UpgradeManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Closes the screen and hands back to play through the pause menu's own resume.
+    /// Closes the screen and hands back to the pause menu it was opened from.
     /// </summary>
     public void HideUpgradeMenu()
     {
         SetScreen(false);
         EventSystem.current.SetSelectedGameObject(null);
-        MainMenuManager.Instance.HideMenu();
+        GameState.Instance.currentState = GameState.gameState.Menuing;
     }
 
     void RefreshMultipliers()

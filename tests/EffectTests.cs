@@ -171,5 +171,7 @@ public class EffectTests : Play
         var akf = new AKF();
         akf.Set(new InsAKF());
         Assert.InRange(akf.MaskRadius, 4f, akf.Radius);
+        float side = 1.5f * Mathf.PI / 8f; // the default side overlap, in steps of pi/8
+        Assert.Equal(0f, akf.OverlapX + Mathf.Cos(side) - akf.OverlapY * Mathf.Sin(side) * Mathf.Sin(side), 4);
     }
 }

@@ -57,6 +57,8 @@ public class PauseMenuTests : Play
         Run("press Start");
         Assert.Contains("state: Playing", Screen());
         Assert.DoesNotContain("button: Reset", Screen());
+        Run("press Cancel");
+        Assert.Equal(0.5f, Time.timeScale, 3); // nothing to close, the slow motion holds
 
         SlowmoManager.Instance.ResumeTheGame();
         GameState.Instance.currentState = GameState.gameState.CantPause;

@@ -85,6 +85,29 @@ public class TimeTests : Play
     }
 
     [Fact]
+    public void AnInstantChangeStopsARunningRamp()
+    {
+        SlowmoManager.Instance.SlowTheGame(1f, 0.2f);
+        Run("wait 1.1");
+        SlowmoManager.Instance.ResumeTheGame();
+        Assert.Equal(0.3333333f, Time.maximumDeltaTime, 4);
+
+        SlowmoManager.Instance.SlowTheGame(0.5f, 0.2f);
+        Run("wait 0.6");
+        SlowmoManager.Instance.ResumeTheGame(1f);
+        Run("wait 0.3");
+        SlowmoManager.Instance.SlowTheGame();
+        Run("wait 1");
+        Assert.Equal(0f, Time.timeScale);
+
+        GamePause.Instance.ResumeTheGame(1f);
+        Run("wait 0.3");
+        GamePause.Instance.PauseTheGame();
+        Run("wait 1");
+        Assert.Equal(0f, Time.timeScale);
+    }
+
+    [Fact]
     public void ImmediateChangesApplyAtOnce()
     {
         GamePause.Instance.PauseTheGame();

@@ -57,6 +57,7 @@ public class TutorialTests : Play
         Assert.Equal(Vector3.SignedAngle(Vector3.forward, toLandmark, Vector3.up), vcam.m_XAxis.Value, 0);
         Assert.False(vcam.m_RecenterToTargetHeading.m_enabled, "recentering waits for the turn");
         Assert.Contains("state: CinematicLocation", Screen());
+        Assert.Contains("text: The Old Tower", Screen());
 
         Run("wait 3");
         Assert.True(vcam.m_RecenterToTargetHeading.m_enabled);

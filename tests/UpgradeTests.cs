@@ -27,9 +27,16 @@ public class UpgradeTests : Play
         // The upgrade adds to the base speed of the plane chosen from the start.
         Assert.Equal(UpgradeMenuScene.PlaneValues[0].x + 0.25f, Upgrades.planeSpeedUpgradeMult, 4);
 
+        // Cancel goes back to the pause menu, a second Cancel back to play.
+        Run("press Cancel", "frames 1");
+        string back = Screen();
+        Assert.DoesNotContain("button: SpeedUpgrade", back);
+        Assert.Contains("button: Reset", back);
+        Assert.Contains("state: Menuing", back);
+        Assert.Contains("timeScale: 0", back);
         Run("press Cancel", "frames 1");
         string closed = Screen();
-        Assert.DoesNotContain("text: Upgrades", closed);
+        Assert.DoesNotContain("button: Reset", closed);
         Assert.Contains("state: Playing", closed);
         Assert.Contains("timeScale: 1", closed);
         Assert.Contains("cursor: Locked", closed);
@@ -101,7 +108,7 @@ public class UpgradeTests : Play
         OpenUpgrades();
         Run(close, "frames 1");
         Assert.Null(Find("UpgradeScreen"));
-        Assert.Contains("state: Playing", Screen());
-        Assert.Contains("timeScale: 1", Screen());
+        Assert.Contains("state: Menuing", Screen());
+        Assert.Contains("button: Reset", Screen()); // back on the pause menu
     }
 }

@@ -23,7 +23,8 @@ namespace UnityPostEffecs
 
 			var cos_a = Mathf.Cos(fangle);
 			var sin_a = Mathf.Sin(fangle);
-			var tan_a = (1f/sin_a) * sin_a;
+			// OverlapY makes each sector's weight fall to 0 on its edge: (CenterOverlap + cos a) / sin² a.
+			var tan_a = (1f/sin_a) * (1f/sin_a);
 
 			OverlapY = (akf.CenterOverlap + cos_a) * tan_a;
 			OverlapX = akf.CenterOverlap;
