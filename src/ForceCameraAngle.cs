@@ -25,10 +25,10 @@ public class ForceCameraAngle : MonoBehaviour
         CameraManager.Instance.VcamBall.m_XAxis.m_MaxValue = xAngle + 25;
         CameraManager.Instance.VcamBall.m_XAxis.m_MinValue = xAngle - 25;
         CameraManager.Instance.VcamBall.m_XAxis.m_Wrap = false;
-        if (CameraManager.Instance.VcamBall.m_XAxis.Value < 0)
+        if (CameraManager.Instance.VcamBall.m_XAxis.Value < CameraManager.Instance.VcamBall.m_XAxis.m_MinValue)
         {
-            // Negative angles are moved to 0–360 so they sit in the clamped range when xAngle is
-            // positive.
+            // An angle below the range is moved up a full turn, e.g. -160 becomes 200 when xAngle
+            // is 200; an angle already in the range stays.
             CameraManager.Instance.VcamBall.m_XAxis.Value = 360 + CameraManager.Instance.VcamBall.m_XAxis.Value;
         }
     }

@@ -38,7 +38,7 @@ public class LangueDictionnary
         {"Vibration", new List<string>() {"Vibration","Vibration","Schütteln","Sacudir","Встряхнуть","シェイク","震动"}},
         {"Swing assist", new List<string>() {"Swing assist","Aide au balancement","Swingassistent","Asistente de swing","Помощь при повороте","スイングアシスト","挥杆辅助"}},
         {"Speedrunner mode", new List<string>() {"Speedrunner mode","Mode Speedrunner","Speedrun-Mode","Modo Speedrunner","Режим Speedrunner","スピードランナーモード","速度模式"}},
-        {"Inverted", new List<string>() {"Inverted","Inversé","Invertiert","Invertido","Перевёрнутая","反転","反転"}},
+        {"Inverted", new List<string>() {"Inverted","Inversé","Invertiert","Invertido","Перевёрнутая","反転","反转"}},
         {"Camera Y Invert(Ball)", new List<string>() {"Camera Y Invert(Ball)","Caméra inversée","Umgekehrte Kamera","Cámara invertida","Обратная камера","逆カメラ","反转相机"}},
         {"Y Invert(Plane)", new List<string>() {"Y Invert(Plane)","Avion Inversé","Flugzeug umgekehrt","Avión Invertido","Самолет инвертирован","飛行機反転","飞机倒置"}},
         {"Plane Control Type", new List<string>() {"Plane Control Type","Type de contrôle de l'avion","Flugzeugsteuerungstyp","Tipo de control del avión","Тип управления самолетом","飛行機制御タイプ","飞机控制类型"}},

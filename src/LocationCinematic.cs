@@ -46,6 +46,7 @@ public class LocationCinematic : MonoBehaviour
         // The heading is captured once so the first tween can ease from where the camera was to
         // the landmark heading.
         float xOriginalValue = vcamPlane.m_XAxis.Value;
+        cinematicTween.Kill();
         cinematicTween = DOTween.Sequence();
         // Four steps run back to back: turn for 2 s, hold while the name fades in for 0.5 s, hold
         // for 2 s, then hand back over 0.85 s. That is 5.35 s in total.
@@ -137,6 +138,7 @@ public class LocationCinematic : MonoBehaviour
     {
         GameState.Instance.currentState = GameState.gameState.CinematicLocation;
         textLocation.text = locationName;
+        cinematicTween.Kill();
         cinematicTween = DOTween.Sequence();
         cinematicTween.Append(DOTween.To(x =>
         {

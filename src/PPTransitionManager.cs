@@ -54,6 +54,7 @@ public class PPTransitionManager : MonoBehaviour
 
     public void StartTransition(float duration)
     {
+        transitionTween.Kill();
         transitionTween = DOTween.To(x =>
         {
             transitionValue = x;
@@ -62,6 +63,7 @@ public class PPTransitionManager : MonoBehaviour
 
     public void EndTransition(float duration)
     {
+        transitionTween.Kill();
         transitionTween = DOTween.To(x =>
         {
             transitionValue = x;

@@ -18,6 +18,7 @@ public class SceneTransitionManager : MonoBehaviour
     public static SceneTransitionManager Instance { get; private set; }
 
     private Tween sceneTween;
+    private Material skyboxCopy;
     public Fsr3UpscalerAssets FSRAsset;
     public Fsr3UpscalerImageEffectHelper FSRHelper;
 
@@ -264,8 +265,10 @@ public class SceneTransitionManager : MonoBehaviour
         copyLight.gameObject.SetActive(false);
 
         // A copy is assigned, so later changes through RenderSettings.skybox leave the
-        // toScene.skybox asset untouched.
-        RenderSettings.skybox = new Material(toScene.skybox);
+        // toScene.skybox asset untouched. The previous transition's copy is destroyed.
+        if (skyboxCopy != null) Destroy(skyboxCopy);
+        skyboxCopy = new Material(toScene.skybox);
+        RenderSettings.skybox = skyboxCopy;
 
         sceneTween = DOTween.To(x =>
         {

@@ -26,10 +26,11 @@ public class ScreenColor : MonoBehaviour
 
     /// <summary>
     /// Fades in, holds, then fades out, taking fadeIn + waitFade + fadeOut in total. An earlier
-    /// sequence still running keeps writing alpha alongside this one.
+    /// sequence still running is killed first, so only this one writes alpha.
     /// </summary>
     public void DoScreenColor(Color toColor, float fadeIn, float waitFade, float fadeOut)
     {
+        newSequence.Kill();
         newSequence = DOTween.Sequence();
         imageScreen.color = toColor;
 
@@ -46,6 +47,7 @@ public class ScreenColor : MonoBehaviour
 
     public void ShowColor(Color toColor, float fadeIn)
     {
+        newSequence.Kill();
         newSequence = DOTween.Sequence();
         imageScreen.color = toColor;
 
@@ -60,6 +62,7 @@ public class ScreenColor : MonoBehaviour
     /// </summary>
     public void HideColor(Color fromColor, float fadeOut, float delayBeforeShow)
     {
+        newSequence.Kill();
         newSequence = DOTween.Sequence();
         imageScreen.color = fromColor;
 
