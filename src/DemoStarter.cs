@@ -73,8 +73,7 @@ public class DemoStarter : MonoBehaviour
 
         if (InputManager.Instance.isMouse)
         {
-            GameObject tempFirtSelected = paperInput.gameObject;
-            UnityEngine.EventSystems.EventSystem.current.SetSelectedGameObject(tempFirtSelected);
+            UnityEngine.EventSystems.EventSystem.current.SetSelectedGameObject(paperInput.gameObject);
         }
         else
         {
@@ -160,8 +159,7 @@ public class DemoStarter : MonoBehaviour
         {
             if (InputManager.Instance.isMouse)
             {
-                GameObject tempFirtSelected = paperInput.gameObject;
-                UnityEngine.EventSystems.EventSystem.current.SetSelectedGameObject(tempFirtSelected);
+                UnityEngine.EventSystems.EventSystem.current.SetSelectedGameObject(paperInput.gameObject);
 
                 if (Microsoft.MixedReality.Toolkit.Experimental.UI.NonNativeKeyboard.Instance.gameObject.activeInHierarchy)
                 {

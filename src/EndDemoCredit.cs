@@ -74,7 +74,6 @@ public class EndDemoCredit : MonoBehaviour
         PlayerManager.Instance.TransformToPlane(1);
 
         go.GetComponent<Rigidbody>().transform.forward = tpPos.transform.forward;
-        Vector3 dir = go.GetComponent<Rigidbody>().transform.forward;
         // Example: facing -Z gives 0°, so posAngle 0.5 and the camera X axis 180.
         float angle = Vector3.SignedAngle(-Vector3.forward, go.GetComponent<Rigidbody>().transform.forward, Vector3.up);
 

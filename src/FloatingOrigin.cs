@@ -30,17 +30,17 @@ public class FloatingOrigin : MonoBehaviour
     private void Start()
     {
         // Rig damping is saved once here so it can be restored after each shift.
-        TopDamping.x =((CinemachineTransposer)Vcam.GetRig(0).GetCinemachineComponent<CinemachineOrbitalTransposer>()).m_XDamping;
-        TopDamping.y =((CinemachineTransposer)Vcam.GetRig(0).GetCinemachineComponent<CinemachineOrbitalTransposer>()).m_YDamping;
-        TopDamping.z =((CinemachineTransposer)Vcam.GetRig(0).GetCinemachineComponent<CinemachineOrbitalTransposer>()).m_ZDamping;
+        TopDamping.x = Vcam.GetRig(0).GetCinemachineComponent<CinemachineOrbitalTransposer>().m_XDamping;
+        TopDamping.y = Vcam.GetRig(0).GetCinemachineComponent<CinemachineOrbitalTransposer>().m_YDamping;
+        TopDamping.z = Vcam.GetRig(0).GetCinemachineComponent<CinemachineOrbitalTransposer>().m_ZDamping;
         
-        MidDamping.x =((CinemachineTransposer)Vcam.GetRig(1).GetCinemachineComponent<CinemachineOrbitalTransposer>()).m_XDamping;
-        MidDamping.y =((CinemachineTransposer)Vcam.GetRig(1).GetCinemachineComponent<CinemachineOrbitalTransposer>()).m_YDamping;
-        MidDamping.z =((CinemachineTransposer)Vcam.GetRig(1).GetCinemachineComponent<CinemachineOrbitalTransposer>()).m_ZDamping;
+        MidDamping.x = Vcam.GetRig(1).GetCinemachineComponent<CinemachineOrbitalTransposer>().m_XDamping;
+        MidDamping.y = Vcam.GetRig(1).GetCinemachineComponent<CinemachineOrbitalTransposer>().m_YDamping;
+        MidDamping.z = Vcam.GetRig(1).GetCinemachineComponent<CinemachineOrbitalTransposer>().m_ZDamping;
         
-        BotDamping.x =((CinemachineTransposer)Vcam.GetRig(2).GetCinemachineComponent<CinemachineOrbitalTransposer>()).m_XDamping;
-        BotDamping.y =((CinemachineTransposer)Vcam.GetRig(2).GetCinemachineComponent<CinemachineOrbitalTransposer>()).m_YDamping;
-        BotDamping.z =((CinemachineTransposer)Vcam.GetRig(2).GetCinemachineComponent<CinemachineOrbitalTransposer>()).m_ZDamping;
+        BotDamping.x = Vcam.GetRig(2).GetCinemachineComponent<CinemachineOrbitalTransposer>().m_XDamping;
+        BotDamping.y = Vcam.GetRig(2).GetCinemachineComponent<CinemachineOrbitalTransposer>().m_YDamping;
+        BotDamping.z = Vcam.GetRig(2).GetCinemachineComponent<CinemachineOrbitalTransposer>().m_ZDamping;
     }
 
     void FixedUpdate()
@@ -51,7 +51,7 @@ public class FloatingOrigin : MonoBehaviour
             // mid-blend or on another camera would show a jump.
             if (brain.ActiveVirtualCamera == null) return;
             if (brain.IsBlending) return;
-            if ((GameObject)brain.ActiveVirtualCamera.VirtualCameraGameObject != Vcam.gameObject) return;
+            if (brain.ActiveVirtualCamera.VirtualCameraGameObject != Vcam.gameObject) return;
             
             isRecentering = true;
             // Damping is zeroed first so the camera follows the warp at once instead of sliding
@@ -74,15 +74,15 @@ public class FloatingOrigin : MonoBehaviour
                 // The buffer is sized to maxParticles so GetParticles can return every live
                 // particle.
                 m_Particles = new ParticleSystem.Particle[ps.main.maxParticles];
-                int num = ps.GetParticles(m_Particles);
+                int count = ps.GetParticles(m_Particles);
 
-                for (int i = 0; i < num; i++)
+                for (int i = 0; i < count; i++)
                 {
                     m_Particles[i].position += deltaPosition;
                 }
 
-                // Only the first num entries are written back; the rest of the buffer is ignored.
-                ps.SetParticles(m_Particles, num);
+                // Only the first count entries are written back; the rest of the buffer is ignored.
+                ps.SetParticles(m_Particles, count);
             }
         }
         
@@ -107,31 +107,31 @@ public class FloatingOrigin : MonoBehaviour
 
     private void CutCinemachine()
     {
-        ((CinemachineTransposer)Vcam.GetRig(0).GetCinemachineComponent<CinemachineOrbitalTransposer>()).m_XDamping = 0;
-        ((CinemachineTransposer)Vcam.GetRig(0).GetCinemachineComponent<CinemachineOrbitalTransposer>()).m_YDamping = 0;
-        ((CinemachineTransposer)Vcam.GetRig(0).GetCinemachineComponent<CinemachineOrbitalTransposer>()).m_ZDamping = 0;
+        Vcam.GetRig(0).GetCinemachineComponent<CinemachineOrbitalTransposer>().m_XDamping = 0;
+        Vcam.GetRig(0).GetCinemachineComponent<CinemachineOrbitalTransposer>().m_YDamping = 0;
+        Vcam.GetRig(0).GetCinemachineComponent<CinemachineOrbitalTransposer>().m_ZDamping = 0;
         
-        ((CinemachineTransposer)Vcam.GetRig(1).GetCinemachineComponent<CinemachineOrbitalTransposer>()).m_XDamping = 0;
-        ((CinemachineTransposer)Vcam.GetRig(1).GetCinemachineComponent<CinemachineOrbitalTransposer>()).m_YDamping = 0;
-        ((CinemachineTransposer)Vcam.GetRig(1).GetCinemachineComponent<CinemachineOrbitalTransposer>()).m_ZDamping = 0;
+        Vcam.GetRig(1).GetCinemachineComponent<CinemachineOrbitalTransposer>().m_XDamping = 0;
+        Vcam.GetRig(1).GetCinemachineComponent<CinemachineOrbitalTransposer>().m_YDamping = 0;
+        Vcam.GetRig(1).GetCinemachineComponent<CinemachineOrbitalTransposer>().m_ZDamping = 0;
         
-        ((CinemachineTransposer)Vcam.GetRig(2).GetCinemachineComponent<CinemachineOrbitalTransposer>()).m_XDamping = 0;
-        ((CinemachineTransposer)Vcam.GetRig(2).GetCinemachineComponent<CinemachineOrbitalTransposer>()).m_YDamping = 0;
-        ((CinemachineTransposer)Vcam.GetRig(2).GetCinemachineComponent<CinemachineOrbitalTransposer>()).m_ZDamping = 0;
+        Vcam.GetRig(2).GetCinemachineComponent<CinemachineOrbitalTransposer>().m_XDamping = 0;
+        Vcam.GetRig(2).GetCinemachineComponent<CinemachineOrbitalTransposer>().m_YDamping = 0;
+        Vcam.GetRig(2).GetCinemachineComponent<CinemachineOrbitalTransposer>().m_ZDamping = 0;
     }
     
     private void RestoreCinemachine()
     {
-        ((CinemachineTransposer)Vcam.GetRig(0).GetCinemachineComponent<CinemachineOrbitalTransposer>()).m_XDamping =  TopDamping.x;
-        ((CinemachineTransposer)Vcam.GetRig(0).GetCinemachineComponent<CinemachineOrbitalTransposer>()).m_YDamping =  TopDamping.y;
-        ((CinemachineTransposer)Vcam.GetRig(0).GetCinemachineComponent<CinemachineOrbitalTransposer>()).m_ZDamping =  TopDamping.z;
+        Vcam.GetRig(0).GetCinemachineComponent<CinemachineOrbitalTransposer>().m_XDamping =  TopDamping.x;
+        Vcam.GetRig(0).GetCinemachineComponent<CinemachineOrbitalTransposer>().m_YDamping =  TopDamping.y;
+        Vcam.GetRig(0).GetCinemachineComponent<CinemachineOrbitalTransposer>().m_ZDamping =  TopDamping.z;
         
-        ((CinemachineTransposer)Vcam.GetRig(1).GetCinemachineComponent<CinemachineOrbitalTransposer>()).m_XDamping = MidDamping.x;
-        ((CinemachineTransposer)Vcam.GetRig(1).GetCinemachineComponent<CinemachineOrbitalTransposer>()).m_YDamping = MidDamping.y;
-        ((CinemachineTransposer)Vcam.GetRig(1).GetCinemachineComponent<CinemachineOrbitalTransposer>()).m_ZDamping = MidDamping.z;
+        Vcam.GetRig(1).GetCinemachineComponent<CinemachineOrbitalTransposer>().m_XDamping = MidDamping.x;
+        Vcam.GetRig(1).GetCinemachineComponent<CinemachineOrbitalTransposer>().m_YDamping = MidDamping.y;
+        Vcam.GetRig(1).GetCinemachineComponent<CinemachineOrbitalTransposer>().m_ZDamping = MidDamping.z;
         
-        ((CinemachineTransposer)Vcam.GetRig(2).GetCinemachineComponent<CinemachineOrbitalTransposer>()).m_XDamping = BotDamping.x;
-        ((CinemachineTransposer)Vcam.GetRig(2).GetCinemachineComponent<CinemachineOrbitalTransposer>()).m_YDamping = BotDamping.y;
-        ((CinemachineTransposer)Vcam.GetRig(2).GetCinemachineComponent<CinemachineOrbitalTransposer>()).m_ZDamping = BotDamping.z;
+        Vcam.GetRig(2).GetCinemachineComponent<CinemachineOrbitalTransposer>().m_XDamping = BotDamping.x;
+        Vcam.GetRig(2).GetCinemachineComponent<CinemachineOrbitalTransposer>().m_YDamping = BotDamping.y;
+        Vcam.GetRig(2).GetCinemachineComponent<CinemachineOrbitalTransposer>().m_ZDamping = BotDamping.z;
     }
 }

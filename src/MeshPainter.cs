@@ -92,7 +92,7 @@ public class MeshPainter : MonoBehaviour
         // the last step is not fully the original colour.
         for (int i = 0; i < 20; i++)
         {
-            float a = (float)i / 20f;
+            float a = i / 20f;
 
             for (int j = 0; j < colorArrayRecover.Length; j++)
             {

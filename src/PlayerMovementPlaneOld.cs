@@ -180,8 +180,6 @@ public class PlayerMovementPlaneOld : MonoBehaviour
                 // and reaches 1 once the target is 9° or more off the nose.
                 roll = Mathf.Lerp(currentRoll, roll, Mathf.Max(0.25f, (angleToTargetRoll - 4) / 5));
 
-                float pitchLerp = Mathf.Lerp(0.25f, 1, (rb.velocity.magnitude - 20) / 5);
-
                 xInput = Mathf.Clamp(inputManager.GetHorizontalMovement(), -20f, 20f);
 
                 // yInput is still 0 here, so pitch comes entirely from the PID. Horizontal keys
@@ -357,7 +355,6 @@ public class PlayerMovementPlaneOld : MonoBehaviour
         if (diveLerp < 4)
         {
             diveLerp += (Time.deltaTime / 0.45f);
-            float t = diveLerp;
             rotVec = new Vector3(Mathf.Clamp(Mathf.Lerp(-0.65f * (1 - diveLerp / 4), Yaxis, diveLerp / 4), -1, 1) * torqueMultiplier, 0, rotVec.z);
         }
         else

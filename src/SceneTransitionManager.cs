@@ -50,22 +50,22 @@ public class SceneTransitionManager : MonoBehaviour
     /// </summary>
     public void SetFirstScene(SceneData fromScene)
     {
-        GameObject deleteCam = GameManager.Instance.mainCamera.gameObject;
+        GameObject saveCam = GameManager.Instance.mainCamera.gameObject;
 
         #region Camera copy
         GameManager.Instance.camVolume.profile = fromScene.sceneProfile;
-        deleteCam.GetComponent<Camera>().clearFlags = fromScene.camGO.GetComponent<Camera>().clearFlags;
-        deleteCam.GetComponent<Camera>().renderingPath = fromScene.camGO.GetComponent<Camera>().renderingPath;
+        saveCam.GetComponent<Camera>().clearFlags = fromScene.camGO.GetComponent<Camera>().clearFlags;
+        saveCam.GetComponent<Camera>().renderingPath = fromScene.camGO.GetComponent<Camera>().renderingPath;
 
-        deleteCam.GetComponent<PostProcessLayer>().antialiasingMode = fromScene.camGO.GetComponent<PostProcessLayer>().antialiasingMode;
+        saveCam.GetComponent<PostProcessLayer>().antialiasingMode = fromScene.camGO.GetComponent<PostProcessLayer>().antialiasingMode;
         // TAA values are copied only when the template uses TAA. Otherwise the camera keeps its
         // previous TAA settings, which are unused.
         if (fromScene.camGO.GetComponent<PostProcessLayer>().antialiasingMode == PostProcessLayer.Antialiasing.TemporalAntialiasing)
         {
-            deleteCam.GetComponent<PostProcessLayer>().temporalAntialiasing.jitterSpread = fromScene.camGO.GetComponent<PostProcessLayer>().temporalAntialiasing.jitterSpread;
-            deleteCam.GetComponent<PostProcessLayer>().temporalAntialiasing.stationaryBlending = fromScene.camGO.GetComponent<PostProcessLayer>().temporalAntialiasing.stationaryBlending;
-            deleteCam.GetComponent<PostProcessLayer>().temporalAntialiasing.motionBlending = fromScene.camGO.GetComponent<PostProcessLayer>().temporalAntialiasing.motionBlending;
-            deleteCam.GetComponent<PostProcessLayer>().temporalAntialiasing.sharpness = fromScene.camGO.GetComponent<PostProcessLayer>().temporalAntialiasing.sharpness;
+            saveCam.GetComponent<PostProcessLayer>().temporalAntialiasing.jitterSpread = fromScene.camGO.GetComponent<PostProcessLayer>().temporalAntialiasing.jitterSpread;
+            saveCam.GetComponent<PostProcessLayer>().temporalAntialiasing.stationaryBlending = fromScene.camGO.GetComponent<PostProcessLayer>().temporalAntialiasing.stationaryBlending;
+            saveCam.GetComponent<PostProcessLayer>().temporalAntialiasing.motionBlending = fromScene.camGO.GetComponent<PostProcessLayer>().temporalAntialiasing.motionBlending;
+            saveCam.GetComponent<PostProcessLayer>().temporalAntialiasing.sharpness = fromScene.camGO.GetComponent<PostProcessLayer>().temporalAntialiasing.sharpness;
         }
 
         // Cinemachine drives the camera lens from the active virtual camera, so the far plane is
@@ -103,7 +103,7 @@ public class SceneTransitionManager : MonoBehaviour
             // Looked up by type on the template. If camGO lacks that type, the next line throws on
             // null.
             Component postcomponent = fromScene.camGO.GetComponent(go.GetType());
-            Component newPostComponent = deleteCam.AddComponent(postcomponent.GetType());
+            Component newPostComponent = saveCam.AddComponent(postcomponent.GetType());
             FieldInfo[] fields = postcomponent.GetType().GetFields(BindingFlags.Public | BindingFlags.Instance);
             Type type = postcomponent.GetType().BaseType;
 
@@ -261,7 +261,7 @@ public class SceneTransitionManager : MonoBehaviour
 
         // Snapshot of the new light's own settings to use as blend targets, since toScene.light
         // itself is overwritten every step. It is kept inactive so it adds no light.
-        Light copyLight = Instantiate(toScene.light) as Light;
+        Light copyLight = Instantiate(toScene.light);
         copyLight.gameObject.SetActive(false);
 
         // A copy is assigned, so later changes through RenderSettings.skybox leave the

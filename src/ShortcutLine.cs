@@ -61,7 +61,6 @@ public class ShortcutLine : MonoBehaviour
         // Aims at the spline point nearest a spot 7 m along the current velocity. At zero velocity
         // the normalized vector is zero, so this falls back to the nearest point to the player.
         Vector3 directionToBezierInFront = (spline.FindNearestPointTo(playerRb.position + playerRb.velocity.normalized * 7, out placeOnSplinePosBis) - playerRb.position).normalized; // Creating a spline pos 7 m in front of the player, and getting the direction from the player to that point
-        float found = placeOnSplinePosBis;
         
         //The angle between the velocity and the tangent point is too great - abort
         
@@ -84,7 +83,7 @@ public class ShortcutLine : MonoBehaviour
         
         //First check is to know if we are on the not last part of the spline - go in bezier direction
         
-        if (found < 0.95)
+        if (placeOnSplinePosBis < 0.95)
         {
 
             // rotation
