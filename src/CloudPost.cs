@@ -151,9 +151,9 @@ public class CloudPost : MonoBehaviour
     Vector2 FromWorldToScreen(Vector3 windDirection)
     {
         timeT += Time.deltaTime;
-        Vector3 vector3 = cam.transform.InverseTransformDirection(windDirection);
+        Vector3 cameraWindDirection = cam.transform.InverseTransformDirection(windDirection);
         // This adds 0.1 per step and is never reset, so the value keeps growing.
-        selectAxis += new Vector2(-vector3.x, -vector3.z).normalized * 0.1f;
+        selectAxis += new Vector2(-cameraWindDirection.x, -cameraWindDirection.z).normalized * 0.1f;
         return selectAxis;
     }
     void InstantiateCloudParticle(Vector3 pos, Vector3 dir)

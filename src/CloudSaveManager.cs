@@ -34,8 +34,8 @@ public class CloudSaveManager : MonoBehaviour
     {
         string playerId = AuthenticationService.Instance.PlayerId;
         // Takes the first four characters of the id; an id shorter than four throws.
-        string playerIdLastNumber = playerId.Substring(0, 4);
-        string playerName = "Player" + playerIdLastNumber;
+        string playerIdPrefix = playerId.Substring(0, 4);
+        string playerName = "Player" + playerIdPrefix;
         // When Steam is running, the Steam persona name replaces the generated one.
         if(SteamManager.Initialized)
         {
@@ -84,32 +84,32 @@ public class CloudSaveManager : MonoBehaviour
             {
                 string playerId = results[i].Id; // ID du joueur actuel
                 Dictionary<string, Item> playerNameDict;
-                var keys = new HashSet<string>()
+                var nameKeys = new HashSet<string>()
                 {
                     "Name"
                 };
 
                 // Name, Message and Upvote are each read by a separate request, so one player
                 // costs three round trips.
-                playerNameDict = await CloudSaveService.Instance.Data.Player.LoadAsync(keys, new LoadOptions(new PublicReadAccessClassOptions(playerId)));
+                playerNameDict = await CloudSaveService.Instance.Data.Player.LoadAsync(nameKeys, new LoadOptions(new PublicReadAccessClassOptions(playerId)));
                
 
                 Dictionary<string, Item> playerMessageDict;
-                var keys2 = new HashSet<string>()
+                var messageKeys = new HashSet<string>()
                 {
                     "Message"
                 };
 
-                playerMessageDict = await CloudSaveService.Instance.Data.Player.LoadAsync(keys2, new LoadOptions(new PublicReadAccessClassOptions(playerId)));
+                playerMessageDict = await CloudSaveService.Instance.Data.Player.LoadAsync(messageKeys, new LoadOptions(new PublicReadAccessClassOptions(playerId)));
                
 
                 Dictionary<string, Item> playerUpvoteDict;
-                var keys3 = new HashSet<string>()
+                var upvoteKeys = new HashSet<string>()
                 {
                     "Upvote"
                 };
 
-                playerUpvoteDict = await CloudSaveService.Instance.Data.Player.LoadAsync(keys3, new LoadOptions(new PublicReadAccessClassOptions(playerId)));
+                playerUpvoteDict = await CloudSaveService.Instance.Data.Player.LoadAsync(upvoteKeys, new LoadOptions(new PublicReadAccessClassOptions(playerId)));
                
 
                 // A missing key leaves its value empty and logs an error rather than throwing.
@@ -137,9 +137,9 @@ public class CloudSaveManager : MonoBehaviour
                     Debug.LogError(message: "There is no such key");
                 }
 
-                if (playerUpvoteDict.TryGetValue(key: "Upvote", out var playeUpvote))
+                if (playerUpvoteDict.TryGetValue(key: "Upvote", out var playerUpvote))
                 {
-                    loadedUpvote = playeUpvote.Value.GetAs<string>();
+                    loadedUpvote = playerUpvote.Value.GetAs<string>();
 
                 }
                 else
@@ -149,8 +149,8 @@ public class CloudSaveManager : MonoBehaviour
 
                 // Int32.Parse throws when Upvote was missing (empty string), which fails the whole
                 // batch.
-                OtherPlayerData datas = new OtherPlayerData(results[i].Id, loadedPlayerName, loadedMessage, Int32.Parse(loadedUpvote));
-                otherPlayerDatas.Add(datas);
+                OtherPlayerData playerData = new OtherPlayerData(results[i].Id, loadedPlayerName, loadedMessage, Int32.Parse(loadedUpvote));
+                otherPlayerDatas.Add(playerData);
             }
             else break;
         }

@@ -298,7 +298,7 @@ public class InputManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Clears jumpDown for 0.03 seconds; the getters shown never read the flag.
+    /// Clears jumpDown for 0.03 seconds; no getter reads the flag.
     /// </summary>
     IEnumerator WaitPressDown()
     {

@@ -81,14 +81,14 @@ public class WaterPlayerBehavior : MonoBehaviour
             {
 
                 
-                var rot = new Vector3(hit.point.x + waterPos.x, hit.point.y + waterPos.y, hit.point.z + waterPos.z);
-                var dist = Vector3.Distance(rot, rb.position);
+                var surfacePoint = new Vector3(hit.point.x + waterPos.x, hit.point.y + waterPos.y, hit.point.z + waterPos.z);
+                var dist = Vector3.Distance(surfacePoint, rb.position);
                 // Force grows with depth: at distance 3 it is about 10, and it stops growing at 20
                 // from distance 6.
                 var effectForce = Mathf.Lerp(0.03f, 20, dist / 6);
                 
                 rb.velocity = new Vector3(Mathf.Clamp(rb.velocity.x, -15, 15), Mathf.Clamp(rb.velocity.y, -10, 10), Mathf.Clamp(rb.velocity.z, -15, 15));
-                var reBounceForce = ((rot - rb.transform.position).normalized * 20) * effectForce;
+                var reBounceForce = ((surfacePoint - rb.transform.position).normalized * 20) * effectForce;
                 reBounceForce = new Vector3(reBounceForce.x * 0.03f, reBounceForce.y * 2.75f, reBounceForce.z * 0.03f);
                 
                 rb.AddForce(floatForce * 10 * effectForce, ForceMode.Force);

@@ -17,14 +17,13 @@ namespace UnityPostEffecs
 		{
 			LOD = gb.LOD;
 			// Tile size is 2^LOD, so LOD 2 gives 4.
-			var x = 1 << LOD;
-			TileSize = x;
+			TileSize = 1 << LOD;
 			// Keeping SampleLen at least one tile keeps BlurSize at 1 or more.
-			SampleLen = Mathf.Max(x, gb.SampleLen);
-			BlurSize = SampleLen / x;
-			var num = SampleLen * 1f / x * gb.DomainSigma;
-			InvDomainSigma = 1f / num;
-			DomainVariance = 1f / (num * num * 2f);
+			SampleLen = Mathf.Max(TileSize, gb.SampleLen);
+			BlurSize = SampleLen / TileSize;
+			var domainSigma = SampleLen * 1f / TileSize * gb.DomainSigma;
+			InvDomainSigma = 1f / domainSigma;
+			DomainVariance = 1f / (domainSigma * domainSigma * 2f);
 			DomainBias = gb.DomainBias;
 			Mean = SampleLen * 0.5f;
 

@@ -22,14 +22,13 @@ namespace UnityPostEffecs
 		{
 			UnsharpMask = s.UnsharpMask;
 			LOD = s.LOD;
-			var x = 1 << LOD;
-			TileSize = x;
-			SampleLen = Mathf.Max(x, s.SampleLen);
-			BlurSize = SampleLen / x;
-			// SampleLen 20 at LOD 2 with sigma 0.5 gives num 2.5.
-			var num = SampleLen * 1f / x * s.DomainSigma;
-			InvDomainSigma = 1f / num;
-			DomainVariance = 1f / (num * num * 2f);
+			TileSize = 1 << LOD;
+			SampleLen = Mathf.Max(TileSize, s.SampleLen);
+			BlurSize = SampleLen / TileSize;
+			// SampleLen 20 at LOD 2 with a DomainSigma of 0.5 gives 2.5 tiles.
+			var domainSigma = SampleLen * 1f / TileSize * s.DomainSigma;
+			InvDomainSigma = 1f / domainSigma;
+			DomainVariance = 1f / (domainSigma * domainSigma * 2f);
 			DomainBias = s.DomainBias;
 			Mean = SampleLen * 0.5f;
 			Sharpness = s.Sharpness;
