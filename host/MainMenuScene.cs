@@ -5,8 +5,8 @@
 // Ground tops are at y 0. Zones are triggers on layer 2; "air" zones are 60 wide and span y 0..120 around the
 // flight line y 60 (from EndSlowPath on, y 0..400).
 //
-// zone (job)                 object name(s)                                   entrance / position, size
-// title set (2, 18)          DemoStarter, InputMessage, Paper, Character,     z -60 (behind the launch point);
+// zone                       object name(s)                                   entrance / position, size
+// title set                  DemoStarter, InputMessage, Paper, Character,     z -60 (behind the launch point);
 //                            VcamMenu, VcamPaper, TitleCanvas: PaperInput     limit 140; the keyboard is off until
 //                            (PaperText), CharCount, Validate,                a pad plays; the intro turns the title
 //                            NonNativeKeyboard (KeyboardKeyA, KeyboardSpace,  cameras and canvas off, runs the dolly
@@ -15,54 +15,54 @@
 //                            IntroBall, VcamIntro01/02, WritingAmbience
 // launch, scene start        LaunchPoint, SceneStart, SpawnStart (VcamSpawn)  (0,10,0) fwd +Z; (0,2,20)
 // start field                GroundStart                                      x -30..230, z -100..700
-// flight unlock (4)          AllowFlight, TutoFly (the ball lands in it)      z 20..30, z 30..40
-// race lane (13)             RaceZone (pushes -Z), RaceStart, RaceCamera      x 180..220, z 480 -> 120, start
+// flight unlock              AllowFlight, TutoFly (the ball lands in it)      z 20..30, z 30..40
+// race lane                  RaceZone (pushes -Z), RaceStart, RaceCamera      x 180..220, z 480 -> 120, start
 //                            (ball camera held toward -Z, z 110..490)         (200,2,480) facing -Z
-// checkpoint 1 (9)           Checkpoint01, Checkpoint01Spot                   z 100..140; spot (0,2,120)
-// tutorial (18, 17)          TutoJump                                         z 150..160
-// location name (18)         LocationValley ("Paper Valley")                  z 200..210
-// location landmark (18)     LocationLandmark -> Landmark (150,60,320)        z 250..260
-// note spots (15)            Note01, Note02 (NoteManagerV2; texts            z 300..320, z 340..360
+// checkpoint 1               Checkpoint01, Checkpoint01Spot                   z 100..140; spot (0,2,120)
+// tutorial                   TutoJump                                         z 150..160
+// location name              LocationValley ("Paper Valley")                  z 200..210
+// location landmark          LocationLandmark -> Landmark (150,60,320)        z 250..260
+// note spots                 Note01, Note02 (NoteManagerV2; texts            z 300..320, z 340..360
 //                            Note01Message/Name/Upvotes ...)
-// ball camera clamp (8)      BallCamClamp (ForceCameraAngle, 0)               z 400..450
-// camera shake (24)          ShakeCamZone -> ShakeCamAnimator                 z 460..470
-// ink pool (7, 24)           InkPool                                          z 500..540, x -10..10, y 0..4
-// rain (24)                  RainCloud (drops fall straight down the line     x 0, z 560, from y 40
+// ball camera clamp          BallCamClamp (ForceCameraAngle, 0)               z 400..450
+// camera shake               ShakeCamZone -> ShakeCamAnimator                 z 460..470
+// ink pool                   InkPool                                          z 500..540, x -10..10, y 0..4
+// rain                       RainCloud (drops fall straight down the line     x 0, z 560, from y 40
 //                            x 0, z 560: the stand-in has no emitter shape)
-// checkpoint 2 (9)           Checkpoint02, Checkpoint02Spot                   z 600..640; spot (0,2,620)
-// water (10)                 Water (layer 4, surface y 0), WaterBasinFloor    z 700..800, x -100..100 (no ground),
+// checkpoint 2               Checkpoint02, Checkpoint02Spot                   z 600..640; spot (0,2,620)
+// water                      Water (layer 4, surface y 0), WaterBasinFloor    z 700..800, x -100..100 (no ground),
 //                                                                             floor y -20
-// checkpoint 3 (9)           GroundAfterWater, Checkpoint03, Checkpoint03Spot z 800..900; 800..840; spot (0,2,820)
-// flag (11)                  Flag (layer 19, top y 2, x -10..10), FlagSpline  z 900..1000 (no ground below)
-// ball path (12)             ParkourPathBall, ParkourPathBallSpline           z 1000..1100 (ground 1000..1200)
-// hole / out of bound (9)    Hole (no ground), OutOfBound (y -70..-50 under   z 1200..1250; respawn (0,3,20)
+// checkpoint 3               GroundAfterWater, Checkpoint03, Checkpoint03Spot z 800..900; 800..840; spot (0,2,820)
+// flag                       Flag (layer 19, top y 2, x -10..10), FlagSpline  z 900..1000 (no ground below)
+// ball path                  ParkourPathBall, ParkourPathBallSpline           z 1000..1100 (ground 1000..1200)
+// hole / out of bound        Hole (no ground), OutOfBound (y -70..-50 under   z 1200..1250; respawn (0,3,20)
 //                            the whole course), OutOfBoundRespawn
-// shadows, sun (21)          ShadowDistanceZone (1000), SunRotZone (30,60,0)  z 1350..1360, z 1370..1380
-// hide a sign (24)           SignZone (DestroySelectedGO) -> Sign             z 1390..1400; Sign at (0,5,1420)
-// grass, props (24, 12)      Grass (GrassCopy, GrassCullingMesh),             (0,0,1450); (20,10,1450);
+// shadows, sun               ShadowDistanceZone (1000), SunRotZone (30,60,0)  z 1350..1360, z 1370..1380
+// hide a sign                SignZone (DestroySelectedGO) -> Sign             z 1390..1400; Sign at (0,5,1420)
+// grass, props               Grass (GrassCopy, GrassCullingMesh),             (0,0,1450); (20,10,1450);
 //                            GravityCrate (CustomGravity), InvisibleWall      wall x 31, z 1250..1500
-// jump pad (12)              JumpPad (GeneralTrigger -> Jumper), JumpPadTarget z 1500..1510 -> (0,30,1530)
-// force path (12)            ForcePathZone, ForcePathSpline                   z 1600..1620, spline to (0,60,1800)
+// jump pad                   JumpPad (GeneralTrigger -> Jumper), JumpPadTarget z 1500..1510 -> (0,30,1530)
+// force path                 ForcePathZone, ForcePathSpline                   z 1600..1620, spline to (0,60,1800)
 // air section ground         GroundAir                                        z 1250..4000 (y 0)
-// wind (12)                  AirPusher (fwd +Z), AirPusherUp (with direction) z 1800..1900, z 1900..2000
-// boost (12)                 ParkourBoost                                     z 2000..2010
-// paths (12)                 ParkourPath, RedLine, ShortcutLine (+ *Spline)   z 2100..2200, 2200..2300, 2300..2400
-// flying path (12)           FlyingPathStart, FlyingPathChanger,              z 2400, 2500, 2590; boids Boid01..03
+// wind                       AirPusher (fwd +Z), AirPusherUp (with direction) z 1800..1900, z 1900..2000
+// boost                      ParkourBoost                                     z 2000..2010
+// paths                      ParkourPath, RedLine, ShortcutLine (+ *Spline)   z 2100..2200, 2200..2300, 2300..2400
+// flying path                FlyingPathStart, FlyingPathChanger,              z 2400, 2500, 2590; boids Boid01..03
 //                            FlyingPathEnd, FlyingPath, BoidManager
-// biome (12)                 Biome, BiomeBounds (fog 150, focal 8, wind +X 2) z 2600..2700
-// cloud (24)                 Cloud (layer 15)                                 (0,60,2750), 40x20x40
-// cloud puff (24)            CloudParticles (CloudParticleFollow)             (0,60,2725), 20x20x10
-// smoke (12)                 Smoke, SmokeAirPusher (up)                       z 2835..2865, y 0..80
-// gate challenge (13)        ChallengeParkour, Gate01..Gate04 (30x30 at y 60) gates at z 2900, 2950, 3000, 3050;
+// biome                      Biome, BiomeBounds (fog 150, focal 8, wind +X 2) z 2600..2700
+// cloud                      Cloud (layer 15)                                 (0,60,2750), 40x20x40
+// cloud puff                 CloudParticles (CloudParticleFollow)             (0,60,2725), 20x20x10
+// smoke                      Smoke, SmokeAirPusher (up)                       z 2835..2865, y 0..80
+// gate challenge             ChallengeParkour, Gate01..Gate04 (30x30 at y 60) gates at z 2900, 2950, 3000, 3050;
 //                            NoteReward (hidden until Gate03)                 reward at (0,60,3060)
-// air stream (24)            AirStream (ParticleFollowEnabler)                z 3100..3200
-// portals (14)               Portals, PortalZoneA/B, PortalGroupA/B           z 3200..3250, 3250..3300
-// window path (12)           WindowIntroPath (slows to a crawl)               z 3300..3310, spline to (0,60,3405)
-// end upwind (12)            EndDemoUpwind                                    z 3400..3500
-// end path (12)              EndSlowPath (slows, destroys the shape effects)  z 3500..3510, spline to (0,60,3605)
-// end of the demo (19)       EndDemo, VcamEnd, EndDemoContinue; EndDemoCanvas z 3600..3610; continue (0,60,3650);
+// air stream                 AirStream (ParticleFollowEnabler)                z 3100..3200
+// portals                    Portals, PortalZoneA/B, PortalGroupA/B           z 3200..3250, 3250..3300
+// window path                WindowIntroPath (slows to a crawl)               z 3300..3310, spline to (0,60,3405)
+// end upwind                 EndDemoUpwind                                    z 3400..3500
+// end path                   EndSlowPath (slows, destroys the shape effects)  z 3500..3510, spline to (0,60,3605)
+// end of the demo            EndDemo, VcamEnd, EndDemoContinue; EndDemoCanvas z 3600..3610; continue (0,60,3650);
 //                            (EndDemoCredit, EndDemoCredits, StoreButton)     credits 4 s after entering
-// world switch (14)          PreloadWorld02, WhiteScreen, WhiteScreenHold,    z 3700..3710, z 3800..3810;
+// world switch               PreloadWorld02, WhiteScreen, WhiteScreenHold,    z 3700..3710, z 3800..3810;
 //                            SwitchWorld, SceneEnd                            hold (0,60,3820); end (0,0,3900)
 // Persistent (outside SceneRoot, kept after the world switch): SceneData, Sun, the title set, IntroBall (the intro
 // parents the player to it), CourseManagers (MessageInstantiator), EndDemoCanvas.

@@ -1,6 +1,6 @@
 // The player and the main camera of the "GameManager" scene, as the Unity scene lays them out: the player
 // (layer 8) with its forms (plane, ball, boat, aero children), the main camera with its effects, the plane and
-// ball FreeLooks, the dive camera, and the aircraft demo (job 6, inactive until something turns it on).
+// ball FreeLooks, the dive camera, and the aircraft demo (inactive until something turns it on).
 using System.Collections.Generic;
 using Cinemachine;
 using FidelityFX.FSR3;
@@ -325,7 +325,7 @@ public class PlayerRig
         return rig;
     }
 
-    // Job 6's aircraft demo: a small aircraft with thrust, flaps and brakes on its own runway far from the course,
+    // The aircraft demo: a small aircraft with thrust, flaps and brakes on its own runway far from the course,
     // its camera and its speed/altitude read-out. Inactive: a test or a trigger turns it on.
     static GameObject BuildAircraftDemo(InputManager inputManager)
     {

@@ -3,7 +3,7 @@ using UnityEngine;
 using UnityPostEffecs;
 using Xunit;
 
-/// <summary>Job 24: effects that hand their values to a material, a mesh or an object.</summary>
+/// <summary>Effects that hand their values to a material, a mesh or an object.</summary>
 public class EffectTests : Play
 {
     /// <summary>Vertices of the ball's mesh the ink has painted green.</summary>

@@ -3,7 +3,7 @@ using System.IO;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Job 19: the end of the demo (z 3600..3610): the end camera, the credits, then keep playing or quit.</summary>
+/// <summary>The end of the demo (z 3600..3610): the end camera, the credits, then keep playing or quit.</summary>
 public class EndDemoTests : Play
 {
     void ReachTheEnd()

@@ -4,7 +4,7 @@ using TMPro;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Job 15: messages from other players, read from the cloud store all devices share.</summary>
+/// <summary>Messages from other players, read from the cloud store all devices share.</summary>
 public class MessageTests : Play
 {
     static NoteManagerV2 NoteShowing(string message)

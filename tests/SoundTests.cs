@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-/// <summary>Job 22: music layers, the player's sounds and the wind by speed (the pause menu's effect: PauseMenuTests).</summary>
+/// <summary>Music layers, the player's sounds and the wind by speed (the pause menu's effect: PauseMenuTests).</summary>
 public class SoundTests : Play
 {
     static SoundManager Sm => SoundManager.Instance;

@@ -2,7 +2,7 @@ using UnityEngine;
 using UnityEngine.EventSystems;
 using Xunit;
 
-/// <summary>Job 25: the options' quality label shows its tooltip when the pointer rests on it.</summary>
+/// <summary>The options' quality label shows its tooltip when the pointer rests on it.</summary>
 public class TooltipTests : Play
 {
     const string Tip = "text: Lower quality runs faster";

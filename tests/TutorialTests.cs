@@ -2,7 +2,7 @@ using Cinemachine;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Job 18: tutorial messages, location titles, the landmark turn and the intro's cameras.</summary>
+/// <summary>Tutorial messages, location titles, the landmark turn and the intro's cameras.</summary>
 public class TutorialTests : Play
 {
     /// <summary>Rolls the ball over the entrance, at z, of a zone of the course.</summary>

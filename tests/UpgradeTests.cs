@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-/// <summary>Job 16: the upgrade screen, opened from the pause menu, with the plane selection and the paper types.</summary>
+/// <summary>The upgrade screen, opened from the pause menu, with the plane selection and the paper types.</summary>
 public class UpgradeTests : Play
 {
     static UpgradeManager Upgrades => UpgradeManager.Instance;

@@ -2,7 +2,7 @@ using UnityEngine;
 using UnityEngine.Rendering.PostProcessing;
 using Xunit;
 
-/// <summary>Job 14: scenes and worlds. The course ends with World02's preload zone (z 3700) and the white screen (z 3800).</summary>
+/// <summary>Scenes and worlds. The course ends with World02's preload zone (z 3700) and the white screen (z 3800).</summary>
 public class WorldTests : Play
 {
     static readonly Vector3 PreloadZone = new Vector3(0, 2, 3703), WhiteScreenZone = new Vector3(0, 2, 3803);
