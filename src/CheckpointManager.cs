@@ -27,13 +27,13 @@ public class CheckpointManager : MonoBehaviour
     /// </summary>
     public void CheckPlayerCheckpoint()
     {
-        var t = PlayerManager.Instance.transform.position;
+        var playerPos = PlayerManager.Instance.transform.position;
         activeCheckpoints.Clear();
         foreach (var item in checkpoints)
         {
             foreach (var bound in item.checkpointBounds)
             {
-                if (bound.bounds.Contains(t))
+                if (bound.bounds.Contains(playerPos))
                 {
                     activeCheckpoints.Add(item);
                     break;

@@ -47,22 +47,20 @@ public class PlaneSelectionManager : MonoBehaviour
 
     public void SetPlaneBaseAttributes()
     {
-        var newIndex = selectedIndex;
         // Adds the selected plane's base speed, distance and weight from x, y and z; w is not
         // used.
-        UpgradeManager.Instance.AddBaseValue(UpgradeManager.SpecType.Speed, planeValues[newIndex].x);
-        UpgradeManager.Instance.AddBaseValue(UpgradeManager.SpecType.Distance, planeValues[newIndex].y);
-        UpgradeManager.Instance.AddBaseValue(UpgradeManager.SpecType.Weight, planeValues[newIndex].z);
+        UpgradeManager.Instance.AddBaseValue(UpgradeManager.SpecType.Speed, planeValues[selectedIndex].x);
+        UpgradeManager.Instance.AddBaseValue(UpgradeManager.SpecType.Distance, planeValues[selectedIndex].y);
+        UpgradeManager.Instance.AddBaseValue(UpgradeManager.SpecType.Weight, planeValues[selectedIndex].z);
     }
 
     public void SetPlaneModel()
     {
-        var newIndex = selectedIndex;
         foreach (var plane in planeModels)
         {
             plane.SetActive(false);
         }
-        planeModels[newIndex].SetActive(true);
-        PlaneVisualTemplates.Instance.SetNewPlane(newIndex);
+        planeModels[selectedIndex].SetActive(true);
+        PlaneVisualTemplates.Instance.SetNewPlane(selectedIndex);
     }
 }

@@ -28,15 +28,15 @@ public class TextLangueCheckDropdown : MonoBehaviour
 
     private void ChangeLanguageText()
     {
-        int TestIndex = 0;
+        int optionIndex = 0;
         foreach (TMP_Dropdown.OptionData option in TextToReplace.options)
         {
            
-            if (LangueDictionnary.WordsDictionnary.ContainsKey(textsStart[TestIndex]) == true)
+            if (LangueDictionnary.WordsDictionnary.ContainsKey(textsStart[optionIndex]) == true)
             {
-                option.text = LangueDictionnary.WordsDictionnary[textsStart[TestIndex]][IndexLangue];
+                option.text = LangueDictionnary.WordsDictionnary[textsStart[optionIndex]][IndexLangue];
             }
-            TestIndex++;
+            optionIndex++;
         }
 
         // Without this call the caption still shows the old text of the selected option, even
